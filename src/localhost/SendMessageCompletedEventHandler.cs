@@ -1,0 +1,4 @@
+namespace com.honeywell.guardian.LocationDataService.localhost {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.18408")]
+    public delegate void SendMessageCompletedEventHandler(object sender, SendMessageCompletedEventArgs e);
+}
