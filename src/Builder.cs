@@ -1,5 +1,4 @@
 using com.honeywell.guardian.applicationlogger;
-using com.honeywell.guardian.messagelibrary;
 using com.honeywell.guardianLocationDataService;
 using System;
 using System.Collections;

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using com.honeywell.guardian.Message;
 using com.honeywell.guardian.applicationlogger;
 using com.honeywell.guardian.Common;
 using com.honeywell.guardianLocationDataService;
@@ -329,7 +328,7 @@ namespace com.honeywell.guardian.LocationDataService
                     if (objDeviceInfo.arrlstMessages.Count >= 1)
                     {
                         IXMessageInfo objIXMsgInfo = (IXMessageInfo)objDeviceInfo.arrlstMessages[0];
-                        EnumTextMessageDeliveryStatus enumIXMsgInfoStatus = objIXMsgInfo.enumStatus;
+                        EnumTxStatus enumIXMsgInfoStatus = objIXMsgInfo.enumStatus;
 
                         objDeviceInfo.arrlstMessages.RemoveAt(0);
                         objDeviceInfo.arrlstMessages.Add(pistMessageInfo);
@@ -540,7 +539,8 @@ namespace com.honeywell.guardian.LocationDataService
             }
             catch (Exception objEx)
             {
-                Utility.UnLockTxDeviceInfoList();
+                if (!(objEx is ThreadAbortException))
+                    Utility.UnLockTxDeviceInfoList();
                 ApplicationLogger.Instance.LogFATALException("FunName:ProcessOutputMessage()", objEx);
                 ApplicationLogger.Instance.LogERRORInformation("---ERROR IN PROCESS OUTPUT MESSAGE--- ");
 

@@ -6,8 +6,6 @@ using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Diagnostics;
 
-using ApplicationLogger;
-using MessageLibrary;
 
 
 namespace com.honeywell.guardian.LocationDataService {

@@ -1,5 +1,3 @@
-using Honeywell.Firesafety.MessageLibrary.communication;
-using Honeywell.Firesafety.MessageLibrary.locationdataservice.images;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,12 +15,10 @@ using Honeywell.Firesafety.MessageLibrary.locationdataservice;
 using System.Threading;
 using System.Threading.Tasks;
 using com.honeywell.guardian.LocationDataService.implementation;
-using Honeywell.Firesafety.MessageLibrary.realtime;
 using message.realtime;
 using System.Runtime.Serialization.Json;
 using message.raeinstrument;
-using Honeywell.Firesafety.MessageLibrary.DeviceShift;
-using Honeywell.Firesafety.MessageLibrary.canister;
+using message.calrovik;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Web.Configuration;
@@ -102,7 +98,7 @@ namespace com.honeywell.guardian.LocationDataService {
                     && m_objHtDeviceMessageList.Contains(piobjChatMessage.DeviceID) == true)
                 {
                     ChatMessage objChatMessage = (ChatMessage)m_objHtDeviceMessageList[piobjChatMessage.DeviceID];
-                    if (EnumTextMessageDeliveryStatus.DeliveredToDevice == objChatMessage.MessageDeliveryStatus)
+                    if (EnumTextMessageDeliveryStatus.Delivered == objChatMessage.MessageDeliveryStatus)
                     {
                         objChatMessage.MessageDeliveryStatus = EnumTextMessageDeliveryStatus.NotDelivered;
                     }
@@ -270,7 +266,7 @@ namespace com.honeywell.guardian.LocationDataService {
                 // A null search string throws here, and the method returns ExceptionOccured with a
                 // null list.
                 pistrSearchString = pistrSearchString.Trim();
-                if (pienmDevSearchType != EnumDeviceSearchType.None && pistrSearchString != null && pistrSearchString != String.Empty)
+                if (pienmDevSearchType != EnumDeviceSearchType.Unknown && pistrSearchString != null && pistrSearchString != String.Empty)
                 {
                     StringBuilder sb = new StringBuilder(pistrSearchString);
                     // The pattern is anchored only at the start, so this checks the first

@@ -1,6 +1,5 @@
 using com.honeywell.guardian.applicationlogger;
 using com.honeywell.guardian.LocationDataService;
-using com.honeywell.guardian.messagelibrary;
 using System;
 using System.IO;
 using System.Linq;

@@ -11,8 +11,6 @@ using System.Collections.Generic;
 
 using com.honeywell.guardian.applicationlogger;
 using com.honeywell.guardian.LocationDataService;
-using com.honeywell.guardian.LocationDataService.logger;
-using com.honeywell.guardian.LocationDataService.controller;
 using com.honeywell.guardian.LocationDataService.implementation;
 
 namespace com.honeywell.guardianLocationDataService
