@@ -219,6 +219,8 @@ namespace com.honeywell.guardian.LocationDataService
                             {
 
                                 m_delDeviceUnGracefulExit(objDeviceCache.DeviceRealTimeInfo, objDeviceCache.GasRTSDULatestTimeStamp, IsLMMessagesPending(objDeviceCache.DeviceRealTimeInfo.DeviceID), out objOutDeviceMsg);
+                                if (objOutDeviceMsg != null)
+                                    Builder.IGasManager.AddDeviceMessageToQueue(objOutDeviceMsg, objDeviceCache.LocationRSSIInfo);
                             }
                         }
                     }

@@ -104,6 +104,7 @@ namespace com.honeywell.guardianLocationDataService
                 this.objTrdDevInfoToFog.Start();
 
                 m_objHtDeviceMessageList = new Hashtable();
+                this.aRealtimeDataUploadHandler.m_objHtDeviceMessageList = m_objHtDeviceMessageList;
             }
             catch (Exception objEx)
             {
@@ -891,14 +892,14 @@ namespace com.honeywell.guardianLocationDataService
                         objLocation.DeviceTimeStamp = dtTimeStamp;
                         objLocation.LMTimeStamp = DateTime.SpecifyKind(DateTime.Now, DateTimeKind.Unspecified); ;
                         // From here, bytIndex points at the count byte, and entry i occupies 8
-                        // bytes starting at bytIndex + 8*i.
+                        // bytes starting at bytIndex + 1 + 8*i.
                         bytIndex++;
                         for (Int32 i = 0; i < iAPCount; i++)
                         {
-                            // Each entry has a 6-byte BSSID at offset 8*i, and the RSSI is the
-                            // last byte at 8*i + 7. For example, entry 1 has its BSSID at +8..+13
-                            // and its RSSI at +15.
-                            Array.Copy(pibytarrLocationSDU, bytIndex + (6 * i) + (2 * i), bytAPBSSID, 0, 6);
+                            // Each entry has a 6-byte BSSID at offset 8*i + 1, and the RSSI at
+                            // 8*i + 7. For example, entry 1 has its BSSID at +9..+14 and its RSSI
+                            // at +15.
+                            Array.Copy(pibytarrLocationSDU, bytIndex + 1 + (6 * i) + (2 * i), bytAPBSSID, 0, 6);
                             // The BSSID arrives in reverse byte order. It is flipped before being
                             // turned into an integer.
                             Array.Reverse(bytAPBSSID);
@@ -935,17 +936,16 @@ namespace com.honeywell.guardianLocationDataService
                         objLocation.DeviceID = piuintDeviceID;
                         objLocation.DeviceTimeStamp = dtTimeStamp;
                         objLocation.LMTimeStamp = DateTime.SpecifyKind(DateTime.Now, DateTimeKind.Unspecified);
-                        // Entries in the combined format are read from fixed positions measured
-                        // from absolute offset 37, with BSSIDs stepping by 6 and RSSI bytes
-                        // stepping by 2.
+                        // Entries in the combined format are 8 bytes each from absolute offset
+                        // 37: the BSSID at 8*i and the RSSI at 8*i + 6.
                         bytIndex = 37;
                         for (Int32 i = 0; i < iAPCount; i++)
                         {
-                            Array.Copy(pibytarrLocationSDU, bytIndex + (6 * i), bytAPBSSID, 0, 6);
+                            Array.Copy(pibytarrLocationSDU, bytIndex + (8 * i), bytAPBSSID, 0, 6);
                             Array.Reverse(bytAPBSSID);
                             string strMACVlaue = BitConverter.ToString(bytAPBSSID, 0);
                             Array.Clear(bytAPCount, 0, 1);
-                            Array.Copy(pibytarrLocationSDU, bytIndex + (2* i), bytAPCount, 0, 1);
+                            Array.Copy(pibytarrLocationSDU, bytIndex + (8 * i) + 6, bytAPCount, 0, 1);
                             bytAPRSSIValue = (sbyte)bytAPCount[0];
                             RSSI objRssi = new RSSI();
                             Array.Copy(bytAPBSSID, 0, bytLong, 0, 6);
@@ -1469,6 +1469,7 @@ namespace com.honeywell.guardianLocationDataService
                         // argument to Int32[] and reads piobjDevStatus, so both must be passed as
                         // they are here.
                         LogGasDetails("Device RTSI Status Details", bytDeviceStatus , bytSensorStatus[0] , objDevCache.DeviceRealTimeInfo);                                       
+                        Utility.UpdateDevicesSummary(enmPrevStatus, objDevCache.DeviceRealTimeInfo.DeviceRealTimeStatus);
                     }
                     catch (Exception objEx)
                     {
@@ -1924,6 +1925,7 @@ namespace com.honeywell.guardianLocationDataService
                                 piobjChatMessage.DeviceID = uintDeviceID;                                
                                 piobjChatMessage.SequenceNo = (UInt16)piIXMessageInfo.uintSeqNo;
 
+                                aRealtimeDataUploadHandler.AddDeviceMessageToList(piobjChatMessage);
                                 Builder.IDIM.SendTextMessage(piobjChatMessage.DeviceID, piIXMessageInfo, bytTLVData);                                
                                 // InQueue here means only that the text was handed to
                                 // Builder.IDIM. Delivery is confirmed later by sequence number.
