@@ -102,10 +102,6 @@ namespace com.honeywell.guardian.LocationDataService
                 m_blnDIMInExecution = false;
                 s_tmrDIMMoniker.Close();
                 s_tmrDeviceOnlineChecker.Close();
-                m_objEvtDIMMonikerReqOk.Close();
-                m_objEvtNewDataArrived.Close();
-                m_objEvtTesterInit.Close();
-                m_objEvtNewDataTobeTransmtd.Close();
                 s_objSocUdpDIMServer.Shutdown(SocketShutdown.Both);
             }
             catch (SocketException objSockEx)
