@@ -102,7 +102,7 @@ namespace com.honeywell.guardian.LocationDataService
                 m_blnDIMInExecution = false;
                 s_tmrDIMMoniker.Close();
                 s_tmrDeviceOnlineChecker.Close();
-                s_objSocUdpDIMServer.Shutdown(SocketShutdown.Both);
+                s_objSocUdpDIMServer.Close();
             }
             catch (SocketException objSockEx)
             {
@@ -278,12 +278,15 @@ namespace com.honeywell.guardian.LocationDataService
             catch (SocketException objSockEx)
             {
                 ApplicationLogger.Instance.LogFATALException("FunName:ReceiveCallBack()" + "Socker Error-Code: " + objSockEx.SocketErrorCode + " " + objSockEx.Message + " ", objSockEx);
+                // A receive cut short by StopServer closing the socket is not started again, so
+                // the socket that StartManager opens next keeps a single pending receive.
+                if (objSockEx.SocketErrorCode == SocketError.Interrupted)
+                    return;
             }
             catch (Exception objEx)
             {
                 ApplicationLogger.Instance.LogFATALException("FunName:ReceiveCallBack()" + objEx.ToString() + " ", objEx);
             }
-            finally
             {
                 try
                 {

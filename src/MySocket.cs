@@ -6,13 +6,13 @@ using com.honeywell.guardian.LocationDataService;
 namespace com.honeywell.guardian.Common
 {
     /// <summary>
-    /// The device manager's UDP socket, with the receive and transmit ports of App.config as they
-    /// were when the socket was made.
+    /// The device manager's UDP socket, with the receive and transmit ports of App.config, read
+    /// once when the first socket is made.
     /// </summary>
     public class MySocket : Socket
     {
-        private readonly int m_receivePort = Convert.ToInt32(ConfigurationManager.AppSettings[ParserInclude.STR_UDP_RECEIVE_PORT]);
-        private readonly int m_sendPort = Convert.ToInt32(ConfigurationManager.AppSettings[ParserInclude.STR_UDP_SEND_PORT]);
+        private static readonly int s_receivePort = Convert.ToInt32(ConfigurationManager.AppSettings[ParserInclude.STR_UDP_RECEIVE_PORT]);
+        private static readonly int s_sendPort = Convert.ToInt32(ConfigurationManager.AppSettings[ParserInclude.STR_UDP_SEND_PORT]);
 
         public MySocket(AddressFamily addressFamily, SocketType socketType, ProtocolType protocolType)
             : base(addressFamily, socketType, protocolType)
@@ -21,12 +21,12 @@ namespace com.honeywell.guardian.Common
 
         public int ReceivePort
         {
-            get { return m_receivePort; }
+            get { return s_receivePort; }
         }
 
         public int SendPort
         {
-            get { return m_sendPort; }
+            get { return s_sendPort; }
         }
     }
 }

@@ -24,6 +24,8 @@ namespace LocationDataService.Tests
             using (DeviceLink link = m_service.Device(0x200))
             {
                 link.Send(7, DevicePackets.Connect(DateTime.Now, 0));
+                WaitFor(() => Builder.DeviceCache.ContainsKey(link.DeviceKey));
+                link.Send(8, DevicePackets.Health(DateTime.Now, 1, DateTime.Now, DateTime.Now, new byte[9]));
                 List<string> replies = Replies(link);
                 Assert.Contains("ACK type=33 length=16 seq=7", replies);
                 Assert.Contains("  TLV config-request", replies);
