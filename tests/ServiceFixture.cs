@@ -107,7 +107,6 @@ namespace LocationDataService.Tests
 
         public void Dispose()
         {
-            File.WriteAllText("/tmp/test.log", Log);
             m_host.Close();
             Portal.Dispose();
         }
