@@ -1,5 +1,6 @@
-// Stand-in for a gas detector: builds the datagrams a device sends, field by field as
-// shared/PROTOCOL.md gives them, and decodes what the service sends back.
+// Stand-in for a gas detector: builds the datagrams a device sends, field by field as the
+// service's own decoders (src/DIM.cs, GasManager.cs) read them, and decodes what the service
+// sends back.
 using System;
 using System.Collections.Generic;
 using System.IO;
