@@ -61,6 +61,7 @@ namespace LocationDataService.Tests
         {
             DeviceLink link = Device(deviceId);
             link.Send(1, DevicePackets.Connect(DateTime.Now, 0));
+            WaitFor(() => Builder.DeviceCache.ContainsKey(link.DeviceKey));
             link.Send(2, DevicePackets.Config(DateTime.Now, DateTime.Now, serialNumber, 1, "Alice", Sensors()));
             WaitFor(() => Builder.DeviceConfigCache.ContainsKey(link.DeviceKey) && Cache(link).DeviceRealTimeInfo.DeviceSN == serialNumber);
             link.Receive(TimeSpan.FromMilliseconds(300));

@@ -62,7 +62,7 @@ namespace DeviceStandIn
             while (DateTime.UtcNow < end)
             {
                 if (!m_socket.Client.Poll((int)Math.Max(1, (end - DateTime.UtcNow).TotalMilliseconds * 1000), SelectMode.SelectRead))
-                    break;
+                    continue;
                 IPEndPoint from = null;
                 datagrams.Add(m_socket.Receive(ref from));
             }
