@@ -86,6 +86,7 @@ namespace com.honeywell.guardian.LocationDataService
 
         private bool m_blnDIMInExecution;
         private static System.Timers.Timer s_tmrDIMMoniker;
+        private static object s_lockDIMMoniker = new object();
         private static System.Timers.Timer s_tmrDeviceOnlineChecker;
         private static System.Timers.Timer s_tmrUploadRealTime;
         private static EnumDIMReqInvoker s_enmProcessDIMInvoker;
@@ -180,18 +181,27 @@ namespace com.honeywell.guardian.LocationDataService
         {
             try
             {
-                s_tmrDIMMoniker.Enabled = false;
+                lock (s_lockDIMMoniker)
+                {
+                    s_tmrDIMMoniker.Enabled = false;
+                }
                 while (m_objDeviceMsgQ.Count > 0)
                 {
                     s_enmProcessDIMInvoker = EnumDIMReqInvoker.DIMMoniker;
                     m_objEvtNewDataArrived.Set();
                     m_objEvtDIMMonikerReqOk.WaitOne();
                 }
-                s_tmrDIMMoniker.Enabled = true;
+                lock (s_lockDIMMoniker)
+                {
+                    s_tmrDIMMoniker.Enabled = true;
+                }
             }
             catch (Exception objEx)
             {
-                s_tmrDIMMoniker.Enabled = true;
+                lock (s_lockDIMMoniker)
+                {
+                    s_tmrDIMMoniker.Enabled = true;
+                }
                 ApplicationLogger.Instance.LogFATALException("FunName:DIMMoniker()", objEx);
             }
         }
@@ -234,7 +244,10 @@ namespace com.honeywell.guardian.LocationDataService
             try
             {
                 UInt32 DatagramSize = (uint)s_objSocUdpDIMServer.EndReceive(piobjAsyncResult);
-                s_tmrDIMMoniker.Interval = 100;
+                lock (s_lockDIMMoniker)
+                {
+                    s_tmrDIMMoniker.Interval = 100;
+                }
                 if (DatagramSize <= (uint)s_bytarrRxBuffer.Length)
                 {
                     byte[] bytarrReceivedData = new byte[s_bytarrRxBuffer.Length];

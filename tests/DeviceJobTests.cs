@@ -49,6 +49,22 @@ namespace LocationDataService.Tests
         }
 
         [Fact]
+        public void PacketsArrivingAsTheMonikerTicksAreAllAcknowledged()
+        {
+            using (DeviceLink link = m_service.Device(0x20C))
+            {
+                List<string> expected = new List<string>();
+                for (ushort seq = 1; seq <= 60; seq++)
+                {
+                    link.Send(seq, DevicePackets.Health(DateTime.Now, 1, DateTime.Now, DateTime.Now, new byte[9]));
+                    expected.Add("ACK type=33 length=16 seq=" + seq);
+                    System.Threading.Thread.Sleep(100);
+                }
+                Assert.Equal(expected, Replies(link));
+            }
+        }
+
+        [Fact]
         public void ConfigurationIsCachedForTheDevice()
         {
             using (DeviceLink link = m_service.Configured(0x202, "SN-CONFIG"))
