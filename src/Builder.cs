@@ -257,9 +257,9 @@ namespace com.honeywell.guardian.LocationDataService
                 // IDIM is null until InitializeBuilder has run. Calling this method earlier
                 // throws, and the catch below turns that into 30000.
                 IDIM.StopServer();
-                // The return code of StartManager is ignored here. Only an exception makes this
-                // method return 30000, so a start that fails quietly still reports 0.
-                IDIM.StartManager();
+                // StartManager's return code is this method's result, so a start that fails
+                // quietly reports its 30000 too.
+                l_Result = IDIM.StartManager();
                 
             }
             catch(Exception e) 

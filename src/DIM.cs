@@ -14,9 +14,9 @@ namespace com.honeywell.guardian.LocationDataService
 	public class DIM : IDIM
 	{
         #region DIM_MEMBER_VARIABLES
-        private Queue m_objDeviceMsgQ = new Queue(2500, 4);
+        private Queue m_objDeviceMsgQ = Queue.Synchronized(new Queue(2500, 4));
         private AutoResetEvent m_objEvtNewDataArrived = new AutoResetEvent(false);
-        private Queue m_objTxQueue = new Queue(2500, 4);
+        private Queue m_objTxQueue = Queue.Synchronized(new Queue(2500, 4));
         private AutoResetEvent m_objEvtNewDataTobeTransmtd = new AutoResetEvent(false);
         private AutoResetEvent m_objEvtDIMMonikerReqOk = new AutoResetEvent(false);
         private AutoResetEvent m_objEvtTesterInit = new AutoResetEvent(false);
@@ -103,7 +103,9 @@ namespace com.honeywell.guardian.LocationDataService
                 m_blnDIMInExecution = false;
                 s_tmrDIMMoniker.Close();
                 s_tmrDeviceOnlineChecker.Close();
+                s_tmrUploadRealTime.Close();
                 s_objSocUdpDIMServer.Close();
+                objUdpSendToIX.Close();
             }
             catch (SocketException objSockEx)
             {
@@ -131,6 +133,12 @@ namespace com.honeywell.guardian.LocationDataService
                     IPEndPoint ipListen = new IPEndPoint(IPAddress.Any, s_objSocUdpDIMServer.ReceivePort);
                     s_objSocUdpDIMServer.Bind(ipListen);
 
+                    s_tmrDIMMoniker = new System.Timers.Timer();
+                    s_tmrDIMMoniker.Elapsed += new System.Timers.ElapsedEventHandler(DIMMoniker);
+                    s_tmrDIMMoniker.Interval = 100;
+                    s_tmrDIMMoniker.Start();
+                    s_tmrDIMMoniker.AutoReset = true;
+
                     Array.Clear(s_bytarrRxBuffer, 0, s_bytarrRxBuffer.Length);
                     s_objSocUdpDIMServer.BeginReceive(s_bytarrRxBuffer, 0, s_bytarrRxBuffer.Length,
                        SocketFlags.None, new AsyncCallback(RecieveCallBack), this);
@@ -147,11 +155,6 @@ namespace com.honeywell.guardian.LocationDataService
                     objOutputThread.Start(this);
 
                     objUdpSendToIX = new UdpClient(s_objSocUdpDIMServer.SendPort);
-                    s_tmrDIMMoniker = new System.Timers.Timer();
-                    s_tmrDIMMoniker.Elapsed += new System.Timers.ElapsedEventHandler(DIMMoniker);
-                    s_tmrDIMMoniker.Interval = 100;
-                    s_tmrDIMMoniker.Start();
-                    s_tmrDIMMoniker.AutoReset = true;
 
 
                     s_tmrDeviceOnlineChecker = new System.Timers.Timer();
@@ -437,6 +440,7 @@ namespace com.honeywell.guardian.LocationDataService
                 DIM objDIMHelper = (DIM)piobjDIMAlias;
                 while (objDIMHelper.m_blnDIMInExecution)
                 {
+                    bool blnTxDevInfoLocked = false;
                     try
                     {
                         objDIMHelper.m_objEvtNewDataTobeTransmtd.WaitOne();
@@ -465,6 +469,7 @@ namespace com.honeywell.guardian.LocationDataService
                             objLTHeaderOut.ushSeqNum = (ushort)IPAddress.NetworkToHostOrder((short)Utility.s_intLMSeqNumber);
 
                             Utility.LockTxDeviceInfoList();
+                            blnTxDevInfoLocked = true;
                             string MulStr = "";
                             if (objDIMHelper.m_objHtMessageList != null && objDIMHelper.m_objHtMessageList.ContainsKey(uintTempDevID))
                             {
@@ -541,10 +546,13 @@ namespace com.honeywell.guardian.LocationDataService
                                 }
                             }
                             Utility.UnLockTxDeviceInfoList();
+                            blnTxDevInfoLocked = false;
                         }
                     }
                     catch (Exception objEx)
                     {
+                        if (blnTxDevInfoLocked)
+                            Utility.UnLockTxDeviceInfoList();
                         ApplicationLogger.Instance.LogFATALException("FunName:ProcessOutputMessage()", objEx);
                         ApplicationLogger.Instance.LogERRORInformation("---ERROR IN PROCESS OUTPUT MESSAGE--- ");
                     }
@@ -689,6 +697,7 @@ namespace com.honeywell.guardian.LocationDataService
         {
             try
             {
+                Utility.LockTxDeviceInfoList();
                 if (m_objHtMessageList.ContainsKey(piulngTempDevID))
                 {
                     DeviceInfoPacket objDeviceInfo = (DeviceInfoPacket)m_objHtMessageList[piulngTempDevID];
@@ -744,11 +753,14 @@ namespace com.honeywell.guardian.LocationDataService
                 }
                 else //device not present in the table,maybe due to refresh of DIM.
                 {
+                    Utility.UnLockTxDeviceInfoList();
                     return;
                 }
+                Utility.UnLockTxDeviceInfoList();
             }
             catch (Exception objEx)
             {
+                Utility.UnLockTxDeviceInfoList();
                 ApplicationLogger.Instance.LogFATALException("FunName:HandleDeviceAckPacket()", objEx);
             }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using com.honeywell.guardian.LocationDataService;
 using DeviceStandIn;
 using message.communication;
@@ -32,6 +34,13 @@ namespace LocationDataService.Tests
         [Fact]
         public void RestartedListenerStillProcessesPackets()
         {
+            Builder.IDIM.StopServer();
+            using (Socket sendPortTaken = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+            {
+                sendPortTaken.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, false);
+                sendPortTaken.Bind(new IPEndPoint(IPAddress.Any, 50010));
+                Assert.Equal(30000u, Builder.RestartUDPServer());
+            }
             Assert.Equal(0u, Builder.RestartUDPServer());
             using (DeviceLink link = m_service.Device(0x101))
             {
