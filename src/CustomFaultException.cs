@@ -61,11 +61,12 @@ namespace com.honeywell.guardian.LocationDataService
             DeviceMessage l_objDeviceChat = new DeviceMessage();
             try
             {
-                String l_strJsonString = Newtonsoft.Json.JsonConvert.SerializeObject(this);
+                // The JSON records the type of Message, so the copy's Message keeps its original
+                // type (a ChatMessage stays a ChatMessage).
+                Newtonsoft.Json.JsonSerializerSettings l_objSettings = new Newtonsoft.Json.JsonSerializerSettings { TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto };
+                String l_strJsonString = Newtonsoft.Json.JsonConvert.SerializeObject(this, l_objSettings);
 
-                // Message comes back as a generic JSON object (Newtonsoft JObject or a primitive)
-                // rather than its original type, because the JSON carries no type information.
-                l_objDeviceChat = Newtonsoft.Json.JsonConvert.DeserializeObject<DeviceMessage>(l_strJsonString);
+                l_objDeviceChat = Newtonsoft.Json.JsonConvert.DeserializeObject<DeviceMessage>(l_strJsonString, l_objSettings);
             }
             catch
             {

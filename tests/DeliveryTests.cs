@@ -29,7 +29,7 @@ namespace LocationDataService.Tests
                 ChatMessage chat = new ChatMessage { MsgID = EnumGasMessageType.LMTextMessage, DeviceSN = "SN-TEXT-OUT", MsgText = "Leave area B" };
                 Assert.Equal(0u, Builder.IGasManager.SendMessage(new List<ChatMessage> { chat }));
                 link.Send(2, DevicePackets.Health(DateTime.Now, 1, DateTime.Now, DateTime.Now, new byte[9]));
-                Assert.Single(Replies(link), line => line.StartsWith("  TLV text") && line.EndsWith("text=Leave area B"));
+                Assert.Single(Replies(link), line => line == "  TLV text seq=" + chat.SequenceNo + " text=Leave area B");
 
                 link.SendAck(2);
                 WaitFor(() => chat.MessageDeliveryStatus == EnumTextMessageDeliveryStatus.Delivered);
@@ -38,6 +38,14 @@ namespace LocationDataService.Tests
                 string log = Path.GetDirectoryName(typeof(Builder).Assembly.Location) + "/" + link.DeviceKey.ToString("X") + ".log";
                 Assert.Contains("Leave area B", File.ReadAllText(log));
             }
+        }
+
+        [Fact]
+        public void ClonedDeviceMessageKeepsItsPayloadType()
+        {
+            DeviceMessage message = new DeviceMessage { MessageType = EnumMessage.DeviceChatMessage, Message = new ChatMessage { DeviceSN = "SN-CLONE", MsgText = "Hello" } };
+            ChatMessage copy = Assert.IsType<ChatMessage>(((DeviceMessage)message.Clone()).Message);
+            Assert.Equal(new[] { "SN-CLONE", "Hello" }, new[] { copy.DeviceSN, copy.MsgText });
         }
 
         [Fact]

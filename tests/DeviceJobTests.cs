@@ -37,6 +37,18 @@ namespace LocationDataService.Tests
         }
 
         [Fact]
+        public void ConnectionAndRealtimeSdusReportSuccess()
+        {
+            using (DeviceLink link = m_service.Configured(0x20D, "SN-RESULT"))
+            {
+                DeviceMessage message;
+                Assert.Equal(0u, Builder.IGasManager.ProcessDeviceGasData(DevicePackets.Connect(DateTime.Now, 0), link.DeviceKey, "127.0.0.2", 3, out message));
+                Assert.Equal(0u, Builder.IGasManager.ProcessDeviceGasData(DevicePackets.Realtime(DateTime.Now, 0, 0, Readings(1, 1)), link.DeviceKey, "127.0.0.2", 4, out message));
+                Assert.NotNull(message);
+            }
+        }
+
+        [Fact]
         public void OnlyPacketsAskingForAnAckAreAcknowledged()
         {
             using (DeviceLink link = m_service.Device(0x201))
@@ -175,6 +187,7 @@ namespace LocationDataService.Tests
                 Location gps = Cache(link).LocationRSSIInfo;
                 Assert.Equal(new[] { 51.5f, -0.12f, 30f }, new[] { gps.GPSData.Latitude, gps.GPSData.Longitude, gps.GPSData.Altitude });
                 Assert.Null(gps.RSSIList);
+                Assert.Equal(link.DeviceKey, gps.DeviceID);
 
                 link.Send(3, DevicePackets.Realtime(DateTime.Now, 0, 0, Readings(1, 2)), DevicePackets.Location(DateTime.Now, null, new[] { first, second }));
                 WaitFor(() => Cache(link).LocationRSSIInfo != gps);

@@ -420,7 +420,7 @@ namespace com.honeywell.guardianLocationDataService
                     }                     
                 }
                 LogGasDetails("Device Connection Request", objEventLog, 0, null);
-
+                uiRetVal = (UInt32)EnumRetStatus.NO_ERROR;
             }
             catch (Exception objEx)
             {               
@@ -869,6 +869,9 @@ namespace com.honeywell.guardianLocationDataService
                         iAltitude = BitConverter.ToSingle(bytFloatArray, 0);
                         if (objLocation == null) { objLocation = new Location(); }
                         if (objLocation.GPSData == null) { objLocation.GPSData = new GPSData(); }
+                        objLocation.DeviceID = piuintDeviceID;
+                        objLocation.DeviceTimeStamp = dtTimeStamp;
+                        objLocation.LMTimeStamp = DateTime.SpecifyKind(DateTime.Now, DateTimeKind.Unspecified);
                         objLocation.GPSData.Latitude = iLatitude;
                         objLocation.GPSData.Longitude = iLongitude;
                         objLocation.GPSData.Altitude = iAltitude;
@@ -1541,6 +1544,7 @@ namespace com.honeywell.guardianLocationDataService
                     objDeviceMessage = new DeviceMessage();
                     objDeviceMessage.MessageType = EnumMessage.DeviceRealTimeStateChange;                
                     objDeviceMessage.Message = objDevCache;
+                    uiRetVal = (uint)EnumRetStatus.NO_ERROR;
 
                     // Keeps asking the device for its configuration on every status packet until a
                     // configuration update has filled in the serial number.
@@ -1905,6 +1909,10 @@ namespace com.honeywell.guardianLocationDataService
                             ApplicationLogger.Instance.LogFATALException("FunName:ProcessNewLMMessage()", objEx);
                         }
 
+                        // A fresh sequence number for each outgoing text, set before the frame is
+                        // built so the device gets the number recorded here. It is later compared
+                        // by UpdateMessageDeliveryStatus, truncated to 16 bits.
+                        piIXMessageInfo.uintSeqNo = Utility.GenerateLMSequenceNumber();
                         byte[] bytTxtMsg = Utility.GetTxtMsgBuffer(piIXMessageInfo);
                         if (bytTxtMsg != null)
                         {
@@ -1913,9 +1921,6 @@ namespace com.honeywell.guardianLocationDataService
                         
                         if (bytTLVData != null)
                         {
-                            // A fresh sequence number for each outgoing text. It is later compared
-                            // by UpdateMessageDeliveryStatus, truncated to 16 bits.
-                            piIXMessageInfo.uintSeqNo = Utility.GenerateLMSequenceNumber();
                             // The target is resolved by serial number through DeviceConfigCache,
                             // and the DeviceID in the incoming message is replaced. 0 means no
                             // configured device has that serial number, and nothing is sent.
