@@ -95,7 +95,7 @@ namespace com.honeywell.guardian.LocationDataService
                 foreach (SensorConfig item in SensorConfigList)
                 {
                     // Byte-to-byte comparison, so only IDs from 0 to 255 can be looked up.
-                    if (item.GasInfo.GasID == gasID)
+                    if (item.GasInfo != null && item.GasInfo.GasID == gasID)
                     {
                         objSngSensorConfig = item;
                     }

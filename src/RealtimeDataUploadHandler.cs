@@ -416,6 +416,7 @@ namespace com.honeywell.guardian.LocationDataService {
             try
             {
                 int intReturnValue = -1;
+                localhost.managementsvc objManagementSvc;
                 // Create web service session 
                 lock (m_lockManagementSvc)
                 {
@@ -423,11 +424,14 @@ namespace com.honeywell.guardian.LocationDataService {
                     {
                         m_ManagementSvc = new localhost.managementsvc();
                     }
+                    // This call keeps its own reference, so a failing call on another thread that
+                    // drops the shared client does not leave it with null.
+                    objManagementSvc = m_ManagementSvc;
 
                     if (string.IsNullOrEmpty(m_stringSessionId))
                     {
                         string stringNewSessionId = string.Empty;
-                        intReturnValue = m_ManagementSvc.StartSession(out stringNewSessionId);
+                        intReturnValue = objManagementSvc.StartSession(out stringNewSessionId);
                         if (intReturnValue == (int)EnumReturnValues.Success && false == string.IsNullOrEmpty(stringNewSessionId))
                         {
                             m_stringSessionId = stringNewSessionId;
@@ -437,19 +441,21 @@ namespace com.honeywell.guardian.LocationDataService {
 
                 // Send messages to PRG by web service request
                 string stringMemoryStream = string.Empty;
-                intReturnValue = m_ManagementSvc.SendMessage(m_stringSessionId, strMessageClass, strMemoryStream, (int)enmRequestType.InsertR, out stringMemoryStream);
-                // An expired session is retried once with a new session. Any other return code is
-                // ignored, and the method still returns true.
+                intReturnValue = objManagementSvc.SendMessage(m_stringSessionId, strMessageClass, strMemoryStream, (int)enmRequestType.InsertR, out stringMemoryStream);
+                // An expired session is retried once with a new session. The method returns true
+                // only when the portal accepted the message.
                 if (intReturnValue == (int)EnumInterfaceErrorCodes.IEC_SessionNotFound)
                 {
                     string stringNewSessionId = string.Empty;
-                    intReturnValue = m_ManagementSvc.StartSession(out stringNewSessionId);
+                    intReturnValue = objManagementSvc.StartSession(out stringNewSessionId);
                     if (intReturnValue == (int)EnumReturnValues.Success && false == string.IsNullOrEmpty(stringNewSessionId))
                     {
                         m_stringSessionId = stringNewSessionId;
-                        intReturnValue = m_ManagementSvc.SendMessage(m_stringSessionId, strMessageClass, strMemoryStream, (int)enmRequestType.InsertR, out stringMemoryStream);
+                        intReturnValue = objManagementSvc.SendMessage(m_stringSessionId, strMessageClass, strMemoryStream, (int)enmRequestType.InsertR, out stringMemoryStream);
                     }
                 }
+                if (intReturnValue != (int)EnumInterfaceErrorCodes.IEC_Success)
+                    return false;
             }
             catch (Exception ex)
             {
@@ -544,9 +550,11 @@ namespace com.honeywell.guardian.LocationDataService {
             catch (Exception ex)
             {
                 applicationlogger.ApplicationLogger.Instance.LogFATALException("CreatePostHttpResponse", ex);
+                // A request that could not be built or written is not sent; the caller gets the
+                // error.
+                throw;
             }
 
-            // This runs even after a logged failure. A null request then throws to the caller.
             return objHttpWebRequest.GetResponse() as HttpWebResponse;
         }
 
@@ -860,6 +868,9 @@ namespace com.honeywell.guardian.LocationDataService {
                                             iInfo.incident_info = new InstrumentIncidentInfo();
                                             iInfo.incident_info.gmt_timestamp = (System.Int64)Utility.ConvertToTime_T(System.DateTime.UtcNow);
                                             iInfo.incident_info.iit_type = (uint)EnumDeviceInstrumentIncidentType.ENS_SESSION_CLOSE;
+                                            // A record only to carry the exit location, when there is one.
+                                            if (DeviceCache.LocationRSSIInfo != null)
+                                                iInfo.record_info = new InstrumentRecordInfo();
                                             aBatchUpdateInstrumentRealtimeInfo.instrument_realtime_info.Add(iInfo);
 
                                             // The location is attached to the entry just added,
@@ -1311,10 +1322,9 @@ namespace com.honeywell.guardian.LocationDataService {
                 {
                     case EnumMessage.DeviceRealTimeStateChange:
                         DeviceCache tempDeviceCache = (DeviceCache)tempDeviceMessage.Message;
-                        InstrumentRecordInfo iRecordInfo = new InstrumentRecordInfo();
-                        // A fresh record info replaces the one the caller built, so any defaults
-                        // set there, such as the "WiFi" radio serial, are lost for this entry.
-                        aBatchUpdateInstrumentRealtimeInfo.instrument_realtime_info[deviceRealTimeInfoIndex].record_info = iRecordInfo;
+                        // The record info the caller built is filled in, so its defaults, such as
+                        // the "WiFi" radio serial, stay on this entry.
+                        InstrumentRecordInfo iRecordInfo = aBatchUpdateInstrumentRealtimeInfo.instrument_realtime_info[deviceRealTimeInfoIndex].record_info;
 
                         // The first matching flag wins: panic, then man down, heat stress, fault,
                         // calibration, bump test, maintenance, and finally normal. Heat stress,

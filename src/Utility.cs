@@ -571,10 +571,11 @@ namespace com.honeywell.guardian.LocationDataService
             try
             {
                 Match m = null;
-                // Both strings are lower-cased and the match ignores case, so the pattern is
-                // matched case-insensitively. A null argument or an invalid pattern throws, the
-                // error is logged, and the method returns false.
-                m = Regex.Match(strSearchString.ToLower(), strRegExpString.ToLower(), RegexOptions.IgnoreCase);
+                // The search string is lower-cased and the match ignores case, so the pattern is
+                // matched case-insensitively; the pattern itself keeps its case, so escapes such
+                // as \S and \D keep their meaning. A null argument or an invalid pattern throws,
+                // the error is logged, and the method returns false.
+                m = Regex.Match(strSearchString.ToLower(), strRegExpString, RegexOptions.IgnoreCase);
 
                 bFind = m.Success;
 
@@ -604,7 +605,7 @@ namespace com.honeywell.guardian.LocationDataService
                     for (int intCnt = 0; intCnt < myIpHost.AddressList.Length; intCnt++)
                     {
                         // Only IPv4 addresses are considered. The first local address whose first
-                        // two octets, as text, start the destination string is the one chosen.
+                        // two octets are the destination's first two octets is the one chosen.
                         if (myIpHost.AddressList[intCnt].AddressFamily.ToString() == System.Net.Sockets.ProtocolFamily.InterNetwork.ToString())
                         {
                             string strIpAddr = myIpHost.AddressList[intCnt].ToString();
@@ -614,7 +615,7 @@ namespace com.honeywell.guardian.LocationDataService
                             {
                                 string strFormedIpFirstTwoSection = strIpArr[0] + "." + strIpArr[1];
 
-                                if (strDestIpAddress.StartsWith(strFormedIpFirstTwoSection))
+                                if (strDestIpAddress.StartsWith(strFormedIpFirstTwoSection + "."))
                                 {
                                     // The value returned is the address's hash code, not its
                                     // octets. If no address matches, or the lookup fails, 0 is

@@ -43,6 +43,7 @@ namespace LocationDataService.Tests
                     new object[] { entry.common_info.mac_address, entry.common_info.product_name, entry.common_info.product_id, entry.common_info.product_type });
                 InstrumentRecordInfo record = entry.record_info;
                 Assert.Equal("Alice", record.user_label1);
+                Assert.Equal("WiFi", record.radio_data.serial_number);
                 Assert.True(record.gmt_timestamp > 0);
                 Assert.Equal(new[] { 201, 203, 202 }, record.sensor_record_info.ConvertAll(s => s.common_info.sensor_id).ToArray());
                 Assert.Equal(new[] { "ppm", "%VOL", "ppm" }, record.sensor_record_info.ConvertAll(s => s.common_info.unit_name).ToArray());
@@ -92,9 +93,10 @@ namespace LocationDataService.Tests
             using (DeviceLink link = m_service.Configured(0x303, "SN-EXIT"))
             {
                 int normal = Builder.DevicesSummary.NormalDevicesCount;
-                link.Send(2, DevicePackets.Exit(DateTime.Now.AddSeconds(1), 0));
+                link.Send(2, DevicePackets.Exit(DateTime.Now.AddSeconds(1), 0), DevicePackets.Location(DateTime.Now, new[] { 48.5f, 2.25f, 5f }, null));
                 InstrumentRealtimeInfo entry = Entry("SN-EXIT", e => e.incident_info != null);
                 Assert.Equal((uint)EnumDeviceInstrumentIncidentType.ENS_SESSION_CLOSE, entry.incident_info.iit_type);
+                Assert.Equal(new[] { 48.5f, 2.25f }, new[] { entry.record_info.gps_data.lat, entry.record_info.gps_data.lng });
                 Assert.Equal(DeviceActive.INACTIVE_DEVICE, entry.basic_info.device_active);
                 WaitFor(() => !Builder.DeviceCache.ContainsKey(link.DeviceKey));
                 Assert.Equal(normal - 1, Builder.DevicesSummary.NormalDevicesCount);
@@ -143,6 +145,15 @@ namespace LocationDataService.Tests
             Assert.Equal(new object[] { 202, "H2S", 0, null }, new object[] { MasterTableConvert.GasIDConvert(2, ids), MasterTableConvert.GasIDConvert2GasName(2, ids), MasterTableConvert.GasIDConvert(99, ids), MasterTableConvert.GasIDConvert2GasName(99, ids) });
             Assert.Equal(new object[] { 303, "%LEL", 0, null }, new object[] { MasterTableConvert.UnitIDConvert("%LEL", ids), MasterTableConvert.UnitIDConvert2UnitName("%LEL", ids), MasterTableConvert.UnitIDConvert("mg", ids), MasterTableConvert.UnitIDConvert2UnitName("mg", ids) });
             Assert.Equal(new uint[] { 14, 0, 17, 0 }, new[] { MasterTableConvert.DeviceWifiStatusIDConvert("Heat Stress", statuses), MasterTableConvert.DeviceWifiStatusIDConvert("Low", statuses), MasterTableConvert.SensorStatusIDConvert("Standby", statuses), MasterTableConvert.SensorStatusIDConvert("Heat Stress", statuses) });
+        }
+
+        [Fact]
+        public void NewPortalClientsAddNoFurtherCertificateCallback()
+        {
+            new com.honeywell.guardian.LocationDataService.localhost.managementsvc();
+            int callbacks = System.Net.ServicePointManager.ServerCertificateValidationCallback.GetInvocationList().Length;
+            new com.honeywell.guardian.LocationDataService.localhost.managementsvc();
+            Assert.Equal(callbacks, System.Net.ServicePointManager.ServerCertificateValidationCallback.GetInvocationList().Length);
         }
 
         [Fact]

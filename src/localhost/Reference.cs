@@ -22,6 +22,7 @@ namespace com.honeywell.guardian.LocationDataService.localhost {
         public managementsvc() {
             this.Url = global::com.honeywell.guardian.LocationDataService.Properties.Settings.Default.LocationDataParser_localhost_managementsvc;
             this.Credentials = new System.Net.NetworkCredential("system", "<password>");
+            System.Net.ServicePointManager.ServerCertificateValidationCallback -= new System.Net.Security.RemoteCertificateValidationCallback(RemoteCertificateValidate);
             System.Net.ServicePointManager.ServerCertificateValidationCallback += new System.Net.Security.RemoteCertificateValidationCallback(RemoteCertificateValidate);
         }
         
