@@ -14,75 +14,20 @@ namespace com.honeywell.guardian.LocationDataService
 	public class DIM : IDIM
 	{
         #region DIM_MEMBER_VARIABLES
-        private Queue m_objDeviceMsgQ = Queue.Synchronized(new Queue(2500, 4));
+        private Queue m_objDeviceMsgQ = Queue.Synchronized(new Queue(ParserInclude.INT_RX_TX_QUEUE_SIZE, ParserInclude.FLT_QUEUE_EXPANDABLE_NUM));
         private AutoResetEvent m_objEvtNewDataArrived = new AutoResetEvent(false);
-        private Queue m_objTxQueue = Queue.Synchronized(new Queue(2500, 4));
+        private Queue m_objTxQueue = Queue.Synchronized(new Queue(ParserInclude.INT_RX_TX_QUEUE_SIZE, ParserInclude.FLT_QUEUE_EXPANDABLE_NUM));
         private AutoResetEvent m_objEvtNewDataTobeTransmtd = new AutoResetEvent(false);
         private AutoResetEvent m_objEvtDIMMonikerReqOk = new AutoResetEvent(false);
         private AutoResetEvent m_objEvtTesterInit = new AutoResetEvent(false);
         private Hashtable m_objHtMessageList = new Hashtable();
 
-        private static byte[] s_bytarrRxBuffer = new byte[1216];
-        private static byte[] s_bytarrTxBuffer = new byte[1216];
-        private DeviceUnGracefulExit m_delDeviceUnGracefulExit;
-        private EventHandler m_delMessageDelivered;
+        private static byte[] s_bytarrRxBuffer = new byte[ParserInclude.INT_SZ_IOBUFF];
+        private static byte[] s_bytarrTxBuffer = new byte[ParserInclude.INT_SZ_IOBUFF];
 
         private static UdpClient objUdpSendToIX = null;
-        public event DeviceUnGracefulExit DeviceUnGraceFulExit
-        {
-            add
-            {
-                DeviceUnGracefulExit obj;
-                DeviceUnGracefulExit eventHandler = m_delDeviceUnGracefulExit;
-                do
-                {
-                    obj = eventHandler;
-                    Delegate combine = Delegate.Combine(obj, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<DeviceUnGracefulExit>(ref m_delDeviceUnGracefulExit, (DeviceUnGracefulExit)combine, obj);
-                }
-                while (eventHandler != obj);
-            }
-            remove
-            {
-                DeviceUnGracefulExit eventHandler = m_delDeviceUnGracefulExit;
-                DeviceUnGracefulExit objB;
-                do
-                {
-                    objB = eventHandler;
-                    Delegate remove = Delegate.Remove(objB, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<DeviceUnGracefulExit>(ref m_delDeviceUnGracefulExit, (DeviceUnGracefulExit)remove, objB);
-                }
-                while (eventHandler != objB);
-
-            }
-        }
-        public event EventHandler MessageDelivered
-        {
-            add
-            {
-                EventHandler obj;
-                EventHandler eventHandler = m_delMessageDelivered;
-                do
-                {
-                    obj = eventHandler;
-                    Delegate combine = Delegate.Combine(obj, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref m_delMessageDelivered, (EventHandler)combine, obj);
-                }
-                while (eventHandler != obj);
-            }
-            remove
-            {
-                EventHandler eventHandler = m_delMessageDelivered;
-                EventHandler objB;
-                do
-                {
-                    objB = eventHandler;
-                    Delegate remove = Delegate.Remove(objB, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref m_delMessageDelivered, (EventHandler)remove, objB);
-                }
-                while (eventHandler != objB);
-            }
-        }
+        public event DeviceUnGracefulExit DeviceUnGraceFulExit;
+        public event EventHandler MessageDelivered;
 
         private bool m_blnDIMInExecution;
         private static System.Timers.Timer s_tmrDIMMoniker;
@@ -110,12 +55,12 @@ namespace com.honeywell.guardian.LocationDataService
             catch (SocketException objSockEx)
             {
                 ApplicationLogger.Instance.LogFATALException("--FunName:StopServer()" + "--" + "Socker Error-Code: " + objSockEx.SocketErrorCode + " " + objSockEx.Message + " ", objSockEx);
-                retVal = 30000;
+                retVal = ParserInclude.ERR_NOT_DEFINED;
             }
             catch (Exception objEx)
             {
                 ApplicationLogger.Instance.LogFATALException("FunName:StopServer()" + objEx.ToString() + " ", objEx);
-                retVal = 30000;
+                retVal = ParserInclude.ERR_NOT_DEFINED;
             }
             return retVal;
         }
@@ -135,7 +80,7 @@ namespace com.honeywell.guardian.LocationDataService
 
                     s_tmrDIMMoniker = new System.Timers.Timer();
                     s_tmrDIMMoniker.Elapsed += new System.Timers.ElapsedEventHandler(DIMMoniker);
-                    s_tmrDIMMoniker.Interval = 100;
+                    s_tmrDIMMoniker.Interval = ParserInclude.DBL_DEFAULT_DIM_MONIKER_TICK;
                     s_tmrDIMMoniker.Start();
                     s_tmrDIMMoniker.AutoReset = true;
 
@@ -159,13 +104,13 @@ namespace com.honeywell.guardian.LocationDataService
 
                     s_tmrDeviceOnlineChecker = new System.Timers.Timer();
                     s_tmrDeviceOnlineChecker.Elapsed += new System.Timers.ElapsedEventHandler(DeviceOnlineChecker);
-                    s_tmrDeviceOnlineChecker.Interval = 10000;
+                    s_tmrDeviceOnlineChecker.Interval = ParserInclude.DBL_DEFAULT_SCAN_INTERVAL;
                     s_tmrDeviceOnlineChecker.Start();
                     s_tmrDeviceOnlineChecker.AutoReset = true;
 
                     s_tmrUploadRealTime = new System.Timers.Timer();
                     s_tmrUploadRealTime.Elapsed += new System.Timers.ElapsedEventHandler(DeviceOnlineChecker);
-                    s_tmrUploadRealTime.Interval = 1000;
+                    s_tmrUploadRealTime.Interval = ParserInclude.DBL_DEFAULT_UPLOAD_INTERVAL;
                     s_tmrUploadRealTime.Start();
                     s_tmrUploadRealTime.AutoReset = true;
 
@@ -175,7 +120,7 @@ namespace com.honeywell.guardian.LocationDataService
             {
                 ApplicationLogger.Instance.LogDEBUGInformation("FunName:StartManager()" + objEx.ToString() + "------" + objEx.StackTrace);
                 ApplicationLogger.Instance.LogFATALException("FunName:StartManager()" + objEx.ToString() + " ", objEx);
-                retVal = 30000;
+                retVal = ParserInclude.ERR_NOT_DEFINED;
             }
             return retVal;
         }
@@ -222,12 +167,12 @@ namespace com.honeywell.guardian.LocationDataService
                         DeviceMessage objOutDeviceMsg;
                         Int64 longCurrentTimeTicks = DateTime.UtcNow.Ticks;
                         ulong ulngLastTimeStamp = (ulong)objDeviceCache.LastTimeStamp;
-                        if ((ulong)(longCurrentTimeTicks - (Int64)ulngLastTimeStamp) > 2500000000UL)
+                        if ((ulong)(longCurrentTimeTicks - (Int64)ulngLastTimeStamp) > ParserInclude.LNG_DEFAULT_DEVICE_DISCONNECT_INTERVAL)
                         {
-                            if (m_delDeviceUnGracefulExit != null)
+                            if (DeviceUnGraceFulExit != null)
                             {
 
-                                m_delDeviceUnGracefulExit(objDeviceCache.DeviceRealTimeInfo, objDeviceCache.GasRTSDULatestTimeStamp, IsLMMessagesPending(objDeviceCache.DeviceRealTimeInfo.DeviceID), out objOutDeviceMsg);
+                                DeviceUnGraceFulExit(objDeviceCache.DeviceRealTimeInfo, objDeviceCache.GasRTSDULatestTimeStamp, IsLMMessagesPending(objDeviceCache.DeviceRealTimeInfo.DeviceID), out objOutDeviceMsg);
                                 if (objOutDeviceMsg != null)
                                     Builder.IGasManager.AddDeviceMessageToQueue(objOutDeviceMsg, objDeviceCache.LocationRSSIInfo);
                             }
@@ -249,7 +194,7 @@ namespace com.honeywell.guardian.LocationDataService
                 UInt32 DatagramSize = (uint)s_objSocUdpDIMServer.EndReceive(piobjAsyncResult);
                 lock (s_lockDIMMoniker)
                 {
-                    s_tmrDIMMoniker.Interval = 100;
+                    s_tmrDIMMoniker.Interval = ParserInclude.DBL_DEFAULT_DIM_MONIKER_TICK;
                 }
                 if (DatagramSize <= (uint)s_bytarrRxBuffer.Length)
                 {
@@ -267,18 +212,17 @@ namespace com.honeywell.guardian.LocationDataService
                     Marshal.Copy(s_bytarrRxBuffer, 0, pIntBuffer, Marshal.SizeOf(typeof(LTHeader)));
                     objLTHeader = (LTHeader)Marshal.PtrToStructure(pIntBuffer, typeof(LTHeader));
                     UInt32 uintDeviceID = (UInt32)IPAddress.NetworkToHostOrder((Int32)objLTHeader.uintDeviceID);
-                    bool bln = Convert.ToBoolean(s_bytarrRxBuffer[1]);
-                    if (Utility.IsBitSet(s_bytarrRxBuffer[1], 7))
+                    if (Utility.IsBitSet(s_bytarrRxBuffer[1], ParserInclude.BYT_LT_ACK_REQUIRED_BIT_POS))
                     {
-                        LTHeader objLTHeader1 = new LTHeader();
-                        objLTHeader1.ushMsgType = (ushort)IPAddress.NetworkToHostOrder((short)33);
-                        objLTHeader1.ushMsgLength = (ushort)16;
-                        objLTHeader1.ushSeqNum = objLTHeader.ushSeqNum;
-                        objLTHeader1.bytManufacturerId = objLTHeader.bytManufacturerId;
-                        objLTHeader1.bytDeviceType = objLTHeader.bytDeviceType;
-                        objLTHeader1.uintDeviceID = objLTHeader.uintDeviceID;
-                        objLTHeader1.uintIXIPAddress = objLTHeader.uintIXIPAddress;
-                        objDIMHelper.m_objTxQueue.Enqueue(objLTHeader1);
+                        LTHeader objLTAckHeader = new LTHeader();
+                        objLTAckHeader.ushMsgType = (ushort)IPAddress.NetworkToHostOrder((short)ParserInclude.UINT_SENDING_LTH_MSGTYPE_NAGGR);
+                        objLTAckHeader.ushMsgLength = ParserInclude.USH_LT_HEADER_LENGTH;
+                        objLTAckHeader.ushSeqNum = objLTHeader.ushSeqNum;
+                        objLTAckHeader.bytManufacturerId = objLTHeader.bytManufacturerId;
+                        objLTAckHeader.bytDeviceType = objLTHeader.bytDeviceType;
+                        objLTAckHeader.uintDeviceID = objLTHeader.uintDeviceID;
+                        objLTAckHeader.uintIXIPAddress = objLTHeader.uintIXIPAddress;
+                        objDIMHelper.m_objTxQueue.Enqueue(objLTAckHeader);
                     }
                     Marshal.FreeHGlobal(pIntBuffer);
                     objDIMHelper.m_objEvtNewDataArrived.Set();
@@ -345,7 +289,6 @@ namespace com.honeywell.guardian.LocationDataService
                     if (objDeviceInfo.arrlstMessages.Count >= 1)
                     {
                         IXMessageInfo objIXMsgInfo = (IXMessageInfo)objDeviceInfo.arrlstMessages[0];
-                        EnumTxStatus enumIXMsgInfoStatus = objIXMsgInfo.enumStatus;
 
                         objDeviceInfo.arrlstMessages.RemoveAt(0);
                         objDeviceInfo.arrlstMessages.Add(pistMessageInfo);
@@ -448,7 +391,7 @@ namespace com.honeywell.guardian.LocationDataService
                         while (objDIMHelper.m_objTxQueue.Count > 0)
                         {
                             LTHeader objLTHeaderOut = (LTHeader)objDIMHelper.m_objTxQueue.Dequeue();
-                            objLTHeaderOut.ushMsgType = (ushort)33;
+                            objLTHeaderOut.ushMsgType = (ushort)ParserInclude.UINT_SENDING_LTH_MSGTYPE_NAGGR;
                             objLTHeaderOut.ushMsgType = (ushort)IPAddress.NetworkToHostOrder((short)objLTHeaderOut.ushMsgType);
                             UInt16 ushtempMsgLength = objLTHeaderOut.ushMsgLength;
                             objLTHeaderOut.ushMsgLength = (UInt16)IPAddress.NetworkToHostOrder((short)objLTHeaderOut.ushMsgLength);
@@ -500,8 +443,8 @@ namespace com.honeywell.guardian.LocationDataService
                                             byte[] bytarrTextMessage = Utility.GetTxtMsgBuffer(objIXMsgInfo);
                                             if (bytarrTextMessage != null)
                                             {
-                                                Utility.GetTLVFormat(bytarrTextMessage, (byte)9,
-                                                    (byte)1, EnumEndianess.LittleEndian, out bytarrTxtMsgTLV);
+                                                Utility.GetTLVFormat(bytarrTextMessage, (byte)TLVProtocolType.TLV_TYPE_DATA,
+                                                    1, EnumEndianess.LittleEndian, out bytarrTxtMsgTLV);
                                             }
                                             if (bytarrTxtMsgTLV != null)
                                             {
@@ -540,9 +483,9 @@ namespace com.honeywell.guardian.LocationDataService
                                 Utility.LogDataPackets(s_bytarrTxBuffer, "Send Data to Device");
 
                                 //Notifies IX side that message has been delivered.
-                                if (objDIMHelper.m_delMessageDelivered != null)
+                                if (objDIMHelper.MessageDelivered != null)
                                 {
-                                    objDIMHelper.m_delMessageDelivered(objDIMHelper, new EventArgs());
+                                    objDIMHelper.MessageDelivered(objDIMHelper, new EventArgs());
                                 }
                             }
                             Utility.UnLockTxDeviceInfoList();
@@ -580,8 +523,8 @@ namespace com.honeywell.guardian.LocationDataService
                     objDIMHelper.m_objEvtNewDataArrived.WaitOne();
                     MemoryStream objMemStreamInMessage = (MemoryStream)objDIMHelper.m_objDeviceMsgQ.Dequeue();
                     objMemStreamInMessage.Position = 0;
-                    byte[] bytarrLTHeader = new byte[16];
-                    objMemStreamInMessage.Read(bytarrLTHeader, 0, 16);
+                    byte[] bytarrLTHeader = new byte[ParserInclude.USH_LT_HEADER_LENGTH];
+                    objMemStreamInMessage.Read(bytarrLTHeader, 0, ParserInclude.USH_LT_HEADER_LENGTH);
                     Utility.LogDataPackets(bytarrLTHeader, "LT Header");
                     Type objTypeLTHeader = typeof(LTHeader);
                     LTHeader objLTHeader = (LTHeader)Utility.ToObj(bytarrLTHeader, objTypeLTHeader);
@@ -593,7 +536,7 @@ namespace com.honeywell.guardian.LocationDataService
                     UInt16 intDevSeqNo = (ushort)IPAddress.NetworkToHostOrder((short)objLTHeader.ushSeqNum);
                     UInt16 ushCurMsgType = ((ushort)IPAddress.NetworkToHostOrder((short)objLTHeader.ushMsgType));
                     //response (ACK)
-                    if ((ushCurMsgType & (ushort)32) == (ushort)32)//ack device msg
+                    if ((ushCurMsgType & ParserInclude.USH_LT_ACK_VALUE) == ParserInclude.USH_LT_ACK_VALUE)//ack device msg
                     {
                         HandleDeviceAckPacket(unitTempDeviceID, intDevSeqNo);
                     }
@@ -603,34 +546,32 @@ namespace com.honeywell.guardian.LocationDataService
                             byte[] bytarrTLVType = new byte[2];
                             byte[] bytarrModuleID = new byte[1];
                             ushort ushParamLength = 0;
-                            ushort ushStartIndex = (ushort)16;
+                            ushort ushStartIndex = ParserInclude.USH_LT_HEADER_LENGTH;
                             ushort ushPosiFinalPacketLength = 0;
 
                             EnumDestinationModule enumDestModule = EnumDestinationModule.Unspecified;
                             ushPosiFinalPacketLength = ((ushort)IPAddress.NetworkToHostOrder((short)objLTHeader.ushMsgLength));
-                            ushPosiFinalPacketLength = (ushort)Math.Min((long)ushPosiFinalPacketLength, objMemStreamInMessage.Length);
+                            ushPosiFinalPacketLength = (ushort)Math.Min(ushPosiFinalPacketLength, objMemStreamInMessage.Length);
                             DeviceMessage objOutDeviceMessage = null;
                             Location objOutLocation = null;
-                            int i = 0;
-                            while (ushPosiFinalPacketLength >= ushStartIndex + 4)//as sometime it loops infinitly and we have seen it is because of after some item its giving all zeros
+                            while (ushPosiFinalPacketLength >= ushStartIndex + ParserInclude.BYT_TLV_TYPE_LENGTH_LEN)//as sometime it loops infinitly and we have seen it is because of after some item its giving all zeros
                             {
                                 try
                                 {
-                                    i = i + 1;
                                     objMemStreamInMessage.Position = ushStartIndex;
                                     objMemStreamInMessage.Read(bytarrModuleID, 0, 1);
 
                                     enumDestModule = EnumDestinationModule.Unspecified;
-                                    if (bytarrModuleID[0] == (byte)34)
+                                    if (bytarrModuleID[0] == ParserInclude.BYT_LOCSDU_SRC_DEST)
                                     {
                                         enumDestModule = EnumDestinationModule.LocationParser;
                                     }
-                                    else if (bytarrModuleID[0] == (byte)20)
+                                    else if (bytarrModuleID[0] == ParserInclude.BYT_GASSDU_SRC_DEST)
                                     {
                                         enumDestModule = EnumDestinationModule.GasManager;
                                     }
                                     //Read TLV Type.
-                                    objMemStreamInMessage.Position = ushStartIndex + 2;
+                                    objMemStreamInMessage.Position = ushStartIndex + ParserInclude.BYT_TLV_LENGTH_POS;
                                     objMemStreamInMessage.Read(bytarrTLVType, 0, bytarrTLVType.Length);
                                     ushParamLength = BitConverter.ToUInt16(bytarrTLVType, 0);
 
@@ -656,7 +597,7 @@ namespace com.honeywell.guardian.LocationDataService
                                         {
                                             Builder.IGasManager.GasManager_DeviceConnected(unitTempDeviceID, new EventArgs());
                                             Builder.IGasManager.ComputeLocation(bytarrTempBuffer, unitTempDeviceID, out objOutLocation);
-                                            Utility.LogDataPackets(bytarrTempBuffer, "CLM Packet");
+                                            Utility.LogDataPackets(bytarrTempBuffer, ParserInclude.STR_DBG_CLM);
                                             break;
                                         }
                                         else if (enumDestModule == EnumDestinationModule.GasManager)
@@ -665,7 +606,7 @@ namespace com.honeywell.guardian.LocationDataService
                                             Utility.LogDataPackets(bytarrTempBuffer, "Gas Packet");
                                         }
                                     }
-                                    ushStartIndex = (ushort)(ushStartIndex + (ushort)ushParamLength);
+                                    ushStartIndex = (ushort)(ushStartIndex + ushParamLength);
                                 }
                                 catch (Exception objSubEx)
                                 {
