@@ -116,11 +116,11 @@ namespace com.honeywell.guardian.LocationDataService
 
                 if (pibytarrPacket != null)
                 {
-                    tempBuffer = new byte[pibytarrPacket.Length + 4];
+                    tempBuffer = new byte[pibytarrPacket.Length + ParserInclude.BYT_TLV_TYPE_LENGTH_LEN];
                 }
                 else
                 {
-                    tempBuffer = new byte[4];
+                    tempBuffer = new byte[ParserInclude.BYT_TLV_TYPE_LENGTH_LEN];
                 }
                 //Fill Protocol version and Destination Object ID
                 tempBuffer[0] = Convert.ToByte("4" + pibytDestObjID.ToString("X"), 16);
@@ -143,9 +143,9 @@ namespace com.honeywell.guardian.LocationDataService
                 }
 
                 //Copy the byte array to the buffer passed in
-                if (tempBuffer.Length > 4)
+                if (tempBuffer.Length > ParserInclude.BYT_TLV_TYPE_LENGTH_LEN)
                 {
-                    Array.Copy(pibytarrPacket, 0, tempBuffer, 4, pibytarrPacket.Length);
+                    Array.Copy(pibytarrPacket, 0, tempBuffer, ParserInclude.BYT_TLV_TYPE_LENGTH_LEN, pibytarrPacket.Length);
                 }
 
                 pobytarrPacket = tempBuffer;
@@ -154,7 +154,7 @@ namespace com.honeywell.guardian.LocationDataService
             catch (Exception err)
             {
                 ApplicationLogger.Instance.LogFATALException("FunName:GetTLVFormat() ", err);
-                uintRetValue = 30000;
+                uintRetValue = ParserInclude.ERR_NOT_DEFINED;
             }
             return uintRetValue;
         }
@@ -220,7 +220,7 @@ namespace com.honeywell.guardian.LocationDataService
             byte bytHighNibble = 0x00;
             try
             {
-                bytHighNibble = (byte)((pibytDataByte & 0xF0) >> 4);
+                bytHighNibble = (byte)((pibytDataByte & ParserInclude.BYT_HI_NIBBLE_MASK) >> 4);
                 
             }
             catch (Exception err)
@@ -239,7 +239,7 @@ namespace com.honeywell.guardian.LocationDataService
             byte bytLowNibble = 0x00;
             try
             {
-                bytLowNibble = (byte)(pibytDataByte & 0x0F);
+                bytLowNibble = (byte)(pibytDataByte & ParserInclude.BYT_LO_NIBBLE_MASK);
                 
             }
             catch (Exception err)
@@ -387,7 +387,7 @@ namespace com.honeywell.guardian.LocationDataService
             {
                 // On any failure the key is reported as 0 and the method returns 30000, so callers
                 // must check the return value before using the key.
-                uintRetValue = 30000;
+                uintRetValue = ParserInclude.ERR_NOT_DEFINED;
                 pouintDevicekey = 0;
             }
             return uintRetValue;
@@ -425,11 +425,9 @@ namespace com.honeywell.guardian.LocationDataService
             {
                 //Get the Transmit Timestamp
                 UInt32 uintHighSecs = BitConverter.ToUInt32(pibytarrData, piintByteIndex);
-                //Convert the retrieved seconds to time_t format
-                UInt32 uintSecs = uintHighSecs;
 
                 DateTime dtTimeStamp = new DateTime(1900, 1, 1, 0, 0, 0, 0);
-                dtTimeStamp = dtTimeStamp.AddSeconds((double)uintSecs);
+                dtTimeStamp = dtTimeStamp.AddSeconds(uintHighSecs);
 
                 podtNTPTimeStamp = dtTimeStamp;
             }
@@ -437,7 +435,7 @@ namespace com.honeywell.guardian.LocationDataService
             {
                 ApplicationLogger.Instance.LogFATALException("FunName: GetNTPTimeStamp() ", err);
                 podtNTPTimeStamp = new DateTime();
-                uintRetValue = 30000;
+                uintRetValue = ParserInclude.ERR_NOT_DEFINED;
             }
             return uintRetValue;
         }
@@ -467,7 +465,7 @@ namespace com.honeywell.guardian.LocationDataService
                 ApplicationLogger.Instance.LogDebugBytes(pibytarrBuffer);
                 // Only a buffer tagged exactly "CLM Packet" is decoded for position, and the
                 // comparison is case-sensitive.
-                if (pistrInfo == "CLM Packet")
+                if (pistrInfo == ParserInclude.STR_DBG_CLM)
                 {
                     //Check Pos Validity Flag
                     if (IsBitSet(pibytarrBuffer[23], (byte)EnumCLM2GPSPositionValidity.LT_GPSPRECISION))
@@ -517,11 +515,9 @@ namespace com.honeywell.guardian.LocationDataService
                 Byte[] vbytarrElapsedSecs = BitConverter.GetBytes(piuintElapsedSecs);
                 //Get the Transmit Timestamp
                 UInt32 uintHighSecs = BitConverter.ToUInt32(vbytarrElapsedSecs, 4);
-                //Convert the retrieved seconds to time_t format
-                UInt32 uintSecs = uintHighSecs;
 
                 DateTime dtTimeStamp = new DateTime(1900, 1, 1, 0, 0, 0, 0);
-                dtTimeStamp = dtTimeStamp.AddSeconds((double)uintSecs);
+                dtTimeStamp = dtTimeStamp.AddSeconds(uintHighSecs);
 
                 podtNTPTimeStamp = dtTimeStamp;
             }
@@ -529,7 +525,7 @@ namespace com.honeywell.guardian.LocationDataService
             {
                 ApplicationLogger.Instance.LogFATALException("FunName: GetNTPTimeStampFromSecs() ", err);
                 podtNTPTimeStamp = new DateTime();
-                uintRetValue = 30000;
+                uintRetValue = ParserInclude.ERR_NOT_DEFINED;
             }
             return uintRetValue;
         }
@@ -547,13 +543,13 @@ namespace com.honeywell.guardian.LocationDataService
             {
                 // Resources are loaded from a "Resources" folder next to the running assembly, not
                 // from the working directory.
-                poobjResourceMang = ResourceManager.CreateFileBasedResourceManager(pistrResName, Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Resources", null);
+                poobjResourceMang = ResourceManager.CreateFileBasedResourceManager(pistrResName, Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + ParserInclude.STR_RESOURCE_FOLDER, null);
             }
             catch (Exception err)
             {
                 ApplicationLogger.Instance.LogFATALException("FunName: LoadResourceManager() ", err);
                 poobjResourceMang = null;
-                uintRetValue = 30000;
+                uintRetValue = ParserInclude.ERR_NOT_DEFINED;
             }
             return uintRetValue;
         }
@@ -588,7 +584,6 @@ namespace com.honeywell.guardian.LocationDataService
             return bFind;
         }
 
-        // Refactored.
         #region Helper Methods
 
         public static uint GetIntValOfLocalIPAddr(string strDestIpAddress)
@@ -729,7 +724,7 @@ namespace com.honeywell.guardian.LocationDataService
                 // The counter wraps from 65535 back to 1, so 0 is never returned once the first
                 // call has been made. It is a static field with no locking here, so callers on
                 // several threads must serialise their calls themselves.
-                s_intLMSeqNumber = ++s_intLMSeqNumber;
+                s_intLMSeqNumber++;
             }
             else
             {
@@ -739,7 +734,6 @@ namespace com.honeywell.guardian.LocationDataService
             return Utility.s_intLMSeqNumber;
         }
 
-        // Refactored.
         /// <summary>
         /// Get seconds between two timestamps
         /// </summary>
