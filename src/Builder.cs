@@ -41,7 +41,7 @@ namespace com.honeywell.guardian.LocationDataService
         /// <summary>
         /// Receive and transmit ports are separate. Changing one does not change the other.
         /// </summary>
-        private static ushort s_uintLMPortForDevice = 50009;
+        private static ushort s_uintLMPortForDevice = ParserInclude.INT_LM_COMM_PORT;
         /* Port No to send of GD400 */
         private static ushort s_uintLMTxPortToDevice = 50010;
 
@@ -211,12 +211,12 @@ namespace com.honeywell.guardian.LocationDataService
                 if (s_objIDIM.StartManager() == 0)
                 {
                     if (s_objIGasManager.InitGasManager() != 0)
-                        l_Result = 30000;
+                        l_Result = ParserInclude.ERR_NOT_DEFINED;
                 }
                 else
                 {
 
-                    l_Result = 30000;
+                    l_Result = ParserInclude.ERR_NOT_DEFINED;
                 }
 
                 if (l_Result == 0)
@@ -224,12 +224,12 @@ namespace com.honeywell.guardian.LocationDataService
                     ApplicationLogger.Instance.LogINFOString("LM Service Initialized OK.  ");
                     // The resource manager is loaded only on success. After a failed start,
                     // EventResourceMng stays null (or keeps a value from an earlier run).
-                    Utility.LoadResourceManager("EventsDescription", out s_objResMng);
+                    Utility.LoadResourceManager(ParserInclude.STR_EVENTS_RES_FILE_NAME, out s_objResMng);
 
                   // The startup notification goes out only when both managers started.
                   RealtimeDataUploadHandler.SendNotificationMessage("SafetyNex started ...");
                 }
-                else if (l_Result == 30000)
+                else if (l_Result == ParserInclude.ERR_NOT_DEFINED)
                 {
                     ApplicationLogger.Instance.LogERRORInformation("Initializing Failed : FunName:InitializeBuilder() ");
                 }
@@ -238,7 +238,7 @@ namespace com.honeywell.guardian.LocationDataService
             {
                 // An exception, including one thrown by the notification or resource load after a
                 // good start, also reports 30000.
-                l_Result = 30000;
+                l_Result = ParserInclude.ERR_NOT_DEFINED;
                 ApplicationLogger.Instance.LogFATALException("Fun: InitializeBuilder(); File- Utility", e);
             }
             return l_Result;
@@ -267,7 +267,7 @@ namespace com.honeywell.guardian.LocationDataService
                 // Failures are logged at debug level, so they do not show up with higher log
                 // thresholds.
                 ApplicationLogger.Instance.LogDEBUGInformation("FunName:RestartUDPServer() : " + e);
-                l_Result = 30000;
+                l_Result = ParserInclude.ERR_NOT_DEFINED;
                
             }
             return l_Result;
