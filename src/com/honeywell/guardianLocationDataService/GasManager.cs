@@ -39,7 +39,7 @@ namespace com.honeywell.guardianLocationDataService
         /// Initial capacity 2500 with growth factor 4. When full, the queue grows to four times its
         /// size instead of the default doubling.
         /// </summary>
-        private Queue m_objDevInfoToUploadQueue = new Queue(2500, 4);
+        private Queue m_objDevInfoToUploadQueue = new Queue(ParserInclude.INT_RX_TX_QUEUE_SIZE, ParserInclude.FLT_QUEUE_EXPANDABLE_NUM);
         /// <summary>
         /// Starts unsignalled, so the upload thread blocks until the first message is queued.
         /// </summary>
@@ -90,8 +90,8 @@ namespace com.honeywell.guardianLocationDataService
 
                 // Both XML files are read from a "content" folder next to the executing assembly,
                 // not from the process's working directory.
-                this.aRealtimeDataUploadHandler.aIDXml = MasterTableConvert.GetIdXML(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\content\\", "id.xml");
-                this.aRealtimeDataUploadHandler.aStatusXml = MasterTableConvert.GetStatusXML(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\content\\", "status.xml");
+                this.aRealtimeDataUploadHandler.aIDXml = MasterTableConvert.GetIdXML(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + ParserInclude.STR_XML_CONETEN_FOLDER, ParserInclude.STR_IDXML_FILE_NAME);
+                this.aRealtimeDataUploadHandler.aStatusXml = MasterTableConvert.GetStatusXML(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + ParserInclude.STR_XML_CONETEN_FOLDER, ParserInclude.STR_STATUSXML_FILE_NAME);
                 
                 ThreadStart tsUploadDevInfoToFog = new ThreadStart(UploadDevInfoToFog);
                 this.objTrdDevInfoToFog = new Thread(tsUploadDevInfoToFog);
@@ -419,7 +419,7 @@ namespace com.honeywell.guardianLocationDataService
                         objEventLog.IXOperatorID = objDevCache.DeviceRealTimeInfo.OperatorID;
                     }                     
                 }
-                LogGasDetails("Device Connection Request", objEventLog, 0, null);
+                LogGasDetails(ParserInclude.STR_DEVICE_CONN_REQUEST, objEventLog, 0, null);
                 uiRetVal = (UInt32)EnumRetStatus.NO_ERROR;
             }
             catch (Exception objEx)
@@ -506,7 +506,7 @@ namespace com.honeywell.guardianLocationDataService
                     }
                 }                
                 
-                LogGasDetails("Device Exit", objEventLog, 0, null);
+                LogGasDetails(ParserInclude.STR_DEVICE_EXIT, objEventLog, 0, null);
             }
             catch (Exception objEx)
             {                
@@ -555,7 +555,6 @@ namespace com.honeywell.guardianLocationDataService
                 objEventLog.IXOperatorID = piobjDeviceInfo.OperatorID;
                 objEventLog.DeviceTimeStamp = pidtLatestStatusTimeStamp;  
                 objEventLog.DeviceType = piobjDeviceInfo.DevType;
-                DeviceCache oldDevCache = new DeviceCache();
 
 
                 // Runs before the cache lookup below and reads the device's current status from
@@ -719,10 +718,10 @@ namespace com.honeywell.guardianLocationDataService
                   * the result of the api invocation */
 
                 if (pibytarrGasSDUData.Length >= (UInt32)EnumVariousSizeAttrib.DSP_NUM_SIZE &&
-                    pibytarrGasSDUData.Length == (UInt16)BitConverter.ToUInt16(pibytarrGasSDUData, (Int32)EnumVariousSizeAttrib.DSP_LEN_INDEX))
+                    pibytarrGasSDUData.Length == BitConverter.ToUInt16(pibytarrGasSDUData, (Int32)EnumVariousSizeAttrib.DSP_LEN_INDEX))
                 {
                     /* Obtain the tag to understand what type of message it is */
-                    EnumGasMessageType enumGasMessageType = (EnumGasMessageType)(pibytarrGasSDUData[(Int32)EnumVariousSizeAttrib.DSP_TAG_INDEX] & 0x1F);
+                    EnumGasMessageType enumGasMessageType = (EnumGasMessageType)(pibytarrGasSDUData[(Int32)EnumVariousSizeAttrib.DSP_TAG_INDEX] & ParserInclude.BYT_GASSDU_MSGCHK);
 
                     switch (enumGasMessageType)
                     {
@@ -889,11 +888,11 @@ namespace com.honeywell.guardianLocationDataService
                         // from 0 to 255 access points.
                         Array.Copy(pibytarrLocationSDU, bytIndex + 1, bytAPCount, 0, 1);
                         Array.Reverse(bytAPCount);
-                        iAPCount = (int)bytAPCount[0];
+                        iAPCount = bytAPCount[0];
                         if (objLocation == null) { objLocation = new Location(); }
                         objLocation.DeviceID = piuintDeviceID;
                         objLocation.DeviceTimeStamp = dtTimeStamp;
-                        objLocation.LMTimeStamp = DateTime.SpecifyKind(DateTime.Now, DateTimeKind.Unspecified); ;
+                        objLocation.LMTimeStamp = DateTime.SpecifyKind(DateTime.Now, DateTimeKind.Unspecified);
                         // From here, bytIndex points at the count byte, and entry i occupies 8
                         // bytes starting at bytIndex + 1 + 8*i.
                         bytIndex++;
@@ -906,7 +905,6 @@ namespace com.honeywell.guardianLocationDataService
                             // The BSSID arrives in reverse byte order. It is flipped before being
                             // turned into an integer.
                             Array.Reverse(bytAPBSSID);
-                            string strMACVlaue = BitConverter.ToString(bytAPBSSID, 0);
                             Array.Clear(bytAPCount, 0, 1);
                             Array.Copy(pibytarrLocationSDU, bytIndex + (6 * (i + 1)) + (2 * i) + 1, bytAPCount, 0, 1);
                             // The RSSI is signed. For example, 0xC4 reads as -60.
@@ -934,7 +932,7 @@ namespace com.honeywell.guardianLocationDataService
                         // In the combined format, the access-point count follows the 12 GPS bytes,
                         // at offset +13.
                         Array.Copy(pibytarrLocationSDU, bytIndex + 13 , bytAPCount, 0, 1);
-                        iAPCount = (int)bytAPCount[0];
+                        iAPCount = bytAPCount[0];
                         if (objLocation == null) { objLocation = new Location(); }
                         objLocation.DeviceID = piuintDeviceID;
                         objLocation.DeviceTimeStamp = dtTimeStamp;
@@ -946,7 +944,6 @@ namespace com.honeywell.guardianLocationDataService
                         {
                             Array.Copy(pibytarrLocationSDU, bytIndex + (8 * i), bytAPBSSID, 0, 6);
                             Array.Reverse(bytAPBSSID);
-                            string strMACVlaue = BitConverter.ToString(bytAPBSSID, 0);
                             Array.Clear(bytAPCount, 0, 1);
                             Array.Copy(pibytarrLocationSDU, bytIndex + (8 * i) + 6, bytAPCount, 0, 1);
                             bytAPRSSIValue = (sbyte)bytAPCount[0];
@@ -966,7 +963,7 @@ namespace com.honeywell.guardianLocationDataService
                         objLocationRSSI = objLocation;
                     }
 
-                    Utility.LogDataPackets(pibytarrLocationSDU, "CLM Packet");
+                    Utility.LogDataPackets(pibytarrLocationSDU, ParserInclude.STR_DBG_CLM);
                 }
             }
             catch (Exception objEx)
@@ -1323,13 +1320,13 @@ namespace com.honeywell.guardianLocationDataService
                         // The 32-bit sensor-status word follows the device-status word. Bits 0–5
                         // mean bump test overdue, 6–11 calibration overdue, 12–17 fault and 18–23
                         // standby, one bit per sensor slot.
-                        bytSensorStatus[0] = BitConverter.ToInt32(pibytarrRealTime, (bytStartIndex + 4));
+                        bytSensorStatus[0] = BitConverter.ToInt32(pibytarrRealTime, (bytStartIndex + ParserInclude.BYT_RTIME_STATUS_LEN));
 
                         #region BumpTestOverDue
                         try
                         {
                             byte bytConfigSnsrCnt = 0;
-                            byte bytSnsrCnt = 0;
+                            byte bytSnsrCnt = ParserInclude.INT_RT_BumpTest_OVERDUE_BIT_START;
                             System.Collections.BitArray objBitArrayBTOD = new System.Collections.BitArray(bytSensorStatus);
 
                             //Getting available sensors from the configuration is tried. If not available default of 6 max sensors are used.
@@ -1365,7 +1362,7 @@ namespace com.honeywell.guardianLocationDataService
                         {
                             byte bytConfigSnsrCnt = 0;
                             // The calibration-overdue bits start at bit 6.
-                            byte bytSnsrCnt = 6;
+                            byte bytSnsrCnt = ParserInclude.INT_RT_CALIBRATION_OVERDUE_BIT_START;
                             System.Collections.BitArray objBitArrayCOD = new System.Collections.BitArray(bytSensorStatus);
 
                             //Getting available sensors from the configuration is tried. If not available default of 6 max sensors are used.
@@ -1401,7 +1398,7 @@ namespace com.honeywell.guardianLocationDataService
                         {
                             byte bytConfigSnsrCnt = 0;
                             // The per-sensor fault bits start at bit 12.
-                            byte bytSnsrCnt = 12;
+                            byte bytSnsrCnt = ParserInclude.INT_RT_FAULT_BIT_START;
                             System.Collections.BitArray objBitArrayFault = new System.Collections.BitArray(bytSensorStatus);
 
                             //Getting available sensors from the configuration is tried. If not available default of 6 max sensors are used.
@@ -1437,7 +1434,7 @@ namespace com.honeywell.guardianLocationDataService
                         {
                             byte bytConfigSnsrCnt = 0;
                             // The standby bits start at bit 18.
-                            byte bytSnsrCnt = 18;
+                            byte bytSnsrCnt = ParserInclude.INT_RT_STAND_BY_BIT_START;
                             System.Collections.BitArray objBitArrayStandby = new System.Collections.BitArray(bytSensorStatus);
 
                             //Getting available sensors from the configuration is tried. If not available default of 6 max sensors are used.
@@ -1471,7 +1468,7 @@ namespace com.honeywell.guardianLocationDataService
                         // The "Device RTSI Status Details" case of LogGasDetails casts this
                         // argument to Int32[] and reads piobjDevStatus, so both must be passed as
                         // they are here.
-                        LogGasDetails("Device RTSI Status Details", bytDeviceStatus , bytSensorStatus[0] , objDevCache.DeviceRealTimeInfo);                                       
+                        LogGasDetails(ParserInclude.STR_DEVICE_RTSI_DETAILS, bytDeviceStatus , bytSensorStatus[0] , objDevCache.DeviceRealTimeInfo);                                       
                         Utility.UpdateDevicesSummary(enmPrevStatus, objDevCache.DeviceRealTimeInfo.DeviceRealTimeStatus);
                     }
                     catch (Exception objEx)
@@ -1527,7 +1524,7 @@ namespace com.honeywell.guardianLocationDataService
                         bytStartIndex += (byte)EnumVariousSizeAttrib.DSP_SZ_CONC;
                     }
 
-                    LogGasDetails("Device Real Time Status Indicator", objGasConcListLog, 0, null);
+                    LogGasDetails(ParserInclude.STR_DEVICE_RTSI, objGasConcListLog, 0, null);
                     #endregion DeviceRealTimeStatus
 
                     // Packet counting and the progress log happen only once the device's
@@ -1579,7 +1576,7 @@ namespace com.honeywell.guardianLocationDataService
                     ChatMessage objChatMessage = new ChatMessage();                    
                     DateTime dtTimeStamp = new DateTime();
               
-                    byte strBuzzerControl = 0;
+                    byte bytBuzzerControl = 0;
 
                     byte bytI = (byte)EnumVariousSizeAttrib.DSP_SZ_HEADER_GAS_SDU + (byte)EnumVariousSizeAttrib.DSP_SZ_COMMON_HEADER;
                     Utility.GetNTPTimeStamp(pibytarrESOS, bytI, out dtTimeStamp);
@@ -1589,9 +1586,9 @@ namespace com.honeywell.guardianLocationDataService
                     objChatMessage.TimeStamp = dtTimeStamp;
                     // The sequence number follows the main version directly. This packet has no
                     // protocol-version or bilingual field to skip.
-                    objChatMessage.SequenceNo = (UInt16)BitConverter.ToUInt16(pibytarrESOS, bytI);
+                    objChatMessage.SequenceNo = BitConverter.ToUInt16(pibytarrESOS, bytI);
                     bytI += (byte)EnumVariousSizeAttrib.DSP_SZ_SEQ_NUM;
-                    strBuzzerControl = (byte)pibytarrESOS[bytI];
+                    bytBuzzerControl = pibytarrESOS[bytI];
                     bytI += (byte) EnumVariousSizeAttrib.DSP_SZ_ESOS_BUZZER_CONTROL;
 
                     if (Builder.EventResourceMng != null)
@@ -1614,7 +1611,7 @@ namespace com.honeywell.guardianLocationDataService
                     // The buzzer-control byte is cast directly to the panic type. 0 is treated as
                     // panic, PanicManDownCondition as man-down, and any other value sets neither
                     // flag but still raises Alarm.
-                    objChatMessage.ESOSPanicType = (EnumSOSPanicType)strBuzzerControl;
+                    objChatMessage.ESOSPanicType = (EnumSOSPanicType)bytBuzzerControl;
 
                     //Update the device cache entry if it exists
                     if (Builder.DeviceCache != null && Builder.DeviceCache.ContainsKey(piuintDeviceID))
@@ -1633,7 +1630,7 @@ namespace com.honeywell.guardianLocationDataService
                                 objDevCache.DevESOSLatestTimeStamp = dtTimeStamp;
                                 objDevCache.GasRTSDULatestTimeStamp = dtTimeStamp;
 
-                                if ((Int32)objChatMessage.ESOSPanicType == 0)
+                                if (objChatMessage.ESOSPanicType == EnumSOSPanicType.PanicUserInitiated)
                                 {
                                     objDevCache.DeviceRealTimeInfo.PanicAlarm = true;
                                 }
@@ -1649,8 +1646,6 @@ namespace com.honeywell.guardianLocationDataService
                                 // above.
                                 Utility.UpdateDevicesSummary(enmPrevStatus, objDevCache.DeviceRealTimeInfo.DeviceRealTimeStatus);
 
-                                UInt16 uiPrevESOSSeqNum = objDevCache.LatestESOSSequenceNum;      
-                                UInt16 uiLatestESOSNum = objChatMessage.SequenceNo;
                                 // Remembers the latest SOS sequence number so that
                                 // ProcessNewLMMessage can acknowledge it.
                                 objDevCache.LatestESOSSequenceNum = objChatMessage.SequenceNo;
@@ -1663,7 +1658,7 @@ namespace com.honeywell.guardianLocationDataService
                             uiRetVal = (uint)EnumRetStatus.NO_ERROR;
                         }
                     }                    
-                    LogGasDetails("Device Text Message", objChatMessage, 0, null);
+                    LogGasDetails(ParserInclude.STR_DEVICE_TEXT, objChatMessage, 0, null);
                 }
             }
             catch(Exception objEx)
@@ -1734,7 +1729,7 @@ namespace com.honeywell.guardianLocationDataService
                     objDeviceMessage.MessageType = EnumMessage.DeviceChatMessage;
                     objDeviceMessage.Message = objChatMessage;                    
 
-                    LogGasDetails("Device Text Message", objChatMessage, 0, null);
+                    LogGasDetails(ParserInclude.STR_DEVICE_TEXT, objChatMessage, 0, null);
                 }
             }
             catch (Exception objEx)
@@ -2090,7 +2085,7 @@ namespace com.honeywell.guardianLocationDataService
                                 {
                                     // Marks the concentration as not yet measured until the next
                                     // real-time packet arrives.
-                                    objDevConfig.SensorConfigList[iCnt].GasInfo.GasConc = -999;
+                                    objDevConfig.SensorConfigList[iCnt].GasInfo.GasConc = ParserInclude.FLT_DEFAULT_GAS_CONC;
                                     bool bIsFound = false;
                                     //Find the Sensor in the existing sensor list of the device cahce
                                     for (byte ii = 0; ii < objDevCache.GasInfoConfigList.Count; ii++)
@@ -2127,7 +2122,7 @@ namespace com.honeywell.guardianLocationDataService
                                 ApplicationLogger.Instance.LogINFOString(strLog);
                         }
 
-                        LogGasDetails("Device Configuration Update", objDevConfig, 0, null);                        
+                        LogGasDetails(ParserInclude.STR_DEVICE_CONFIG_UPDATE, objDevConfig, 0, null);                        
                     }
                 }
             }
@@ -2169,12 +2164,12 @@ namespace com.honeywell.guardianLocationDataService
                     objEventLog.EventState = (EnumEventType)pibytarrEventSDU[bytIndex];
                     bytIndex += (byte)EnumVariousSizeAttrib.DSP_SZ_EVENT_TYPE;
 
-                    objEventLog.EventID = (UInt16)BitConverter.ToUInt16(pibytarrEventSDU, bytIndex);
+                    objEventLog.EventID = BitConverter.ToUInt16(pibytarrEventSDU, bytIndex);
                     bytIndex += (byte)EnumVariousSizeAttrib.DSP_SZ_EVENT_ID;
 
                     // For alarm events, EventData holds the gas ID and Fgeneric holds the
                     // concentration, as the log labels in LogGasDetails show.
-                    objEventLog.EventData = (UInt32)BitConverter.ToUInt32(pibytarrEventSDU, bytIndex); 
+                    objEventLog.EventData = BitConverter.ToUInt32(pibytarrEventSDU, bytIndex); 
                     bytIndex += (byte)EnumVariousSizeAttrib.DSP_SZ_EVENT_DATA;
 
                     objEventLog.Fgeneric = BitConverter.ToSingle(pibytarrEventSDU, bytIndex);
@@ -2383,7 +2378,7 @@ namespace com.honeywell.guardianLocationDataService
                         objDeviceMessage.Message = objEventLog;
                     }
 
-                    LogGasDetails("Device Event", objEventLog, 0, null);
+                    LogGasDetails(ParserInclude.STR_DEVICE_EVENT, objEventLog, 0, null);
                 }
             }
             catch(Exception objEx)
@@ -2469,7 +2464,7 @@ namespace com.honeywell.guardianLocationDataService
             {
                 switch (pistrMessageType)
                 {                    
-                    case "Device Connection Request":
+                    case ParserInclude.STR_DEVICE_CONN_REQUEST:
                         if (piobjMessage is EventLog)
                         {
                             EventLog tempGeneralLogInfo = (EventLog)piobjMessage;
@@ -2482,7 +2477,7 @@ namespace com.honeywell.guardianLocationDataService
                             ApplicationLogger.Instance.LogINFOString("=========================== Device Connect Request End =================================");
                         }
                         break;
-                    case "Device Configuration Update":
+                    case ParserInclude.STR_DEVICE_CONFIG_UPDATE:
                         if (piobjMessage is DeviceConfig)
                         {
                             DeviceConfig objDeviceConfig = (DeviceConfig)piobjMessage;
@@ -2514,7 +2509,7 @@ namespace com.honeywell.guardianLocationDataService
                             ApplicationLogger.Instance.LogINFOString("=========================== Device Config Update End =================================");
                         }                        
                         break;
-                    case "Device Real Time Status Indicator":
+                    case ParserInclude.STR_DEVICE_RTSI:
                         if (piobjMessage is GasConcListLog)
                         {
                             GasConcListLog objGasConcListLog = (GasConcListLog)piobjMessage;                                                        
@@ -2535,7 +2530,7 @@ namespace com.honeywell.guardianLocationDataService
                             #endregion GasConcentration
                         }
                         break;
-                    case "Device RTSI Status Details":
+                    case ParserInclude.STR_DEVICE_RTSI_DETAILS:
                         #region DeviceStatusIndicator
                         ApplicationLogger.Instance.LogDEBUGInformation("=========================== Device Real-time Data Detail Begin =================================");
                         ApplicationLogger.Instance.LogDEBUGInformation("Message Type : Device Real Time Status Indicator Details");
@@ -2548,7 +2543,7 @@ namespace com.honeywell.guardianLocationDataService
                         ApplicationLogger.Instance.LogDEBUGInformation("=========================== Device Real-time Data Detail End =================================");                        
                         #endregion DeviceStatusIndicator
                         break;
-                    case "Device Text Message":
+                    case ParserInclude.STR_DEVICE_TEXT:
                         if (piobjMessage is ChatMessage)
                         {
                             ChatMessage objChatMessage = (ChatMessage)piobjMessage;                            
@@ -2563,7 +2558,7 @@ namespace com.honeywell.guardianLocationDataService
                             ApplicationLogger.Instance.LogINFOString("=========================== Device Text End =================================");
                         }
                         break;
-                    case "Device Event":
+                    case ParserInclude.STR_DEVICE_EVENT:
                         if (piobjMessage is EventLog)
                         {
                             EventLog tempGeneralLogInfo = (EventLog)piobjMessage;
@@ -2581,7 +2576,7 @@ namespace com.honeywell.guardianLocationDataService
                             ApplicationLogger.Instance.LogINFOString("=========================== Device Event End =================================");
                         }
                         break;
-                    case "Device Exit":
+                    case ParserInclude.STR_DEVICE_EXIT:
                         if (piobjMessage is EventLog)
                         {
                             EventLog tempGeneralLogInfo = (EventLog)piobjMessage;
