@@ -269,9 +269,6 @@ namespace com.honeywell.guardian.LocationDataService {
                 if (pienmDevSearchType != EnumDeviceSearchType.Unknown && pistrSearchString != null && pistrSearchString != String.Empty)
                 {
                     StringBuilder sb = new StringBuilder(pistrSearchString);
-                    // The pattern is anchored only at the start, so this checks the first
-                    // character alone, and the result is not used.
-                    bool isAlphaNumbericOnly = System.Text.RegularExpressions.Regex.IsMatch(pistrSearchString, @"^[A-Za-z0-9]");
                     if (pistrSearchString.Contains("*"))
                     {
                         // "*" becomes the regex ".*", so "AB*" matches any value starting with
@@ -587,9 +584,6 @@ namespace com.honeywell.guardian.LocationDataService {
                 {
                     MemoryStream memoryStream = new MemoryStream();
                     ProtoBuf.Serializer.Serialize(memoryStream, aBatchUpdateInstrumentRealtimeInfo);
-                    // This UTF-8 string is unused. The portal gets Base64 of the same protobuf
-                    // bytes.
-                    string strMemoryStream = Encoding.UTF8.GetString(memoryStream.ToArray());
                     SendMessage = Convert.ToBase64String(memoryStream.ToArray());
                 }
             }
@@ -617,7 +611,6 @@ namespace com.honeywell.guardian.LocationDataService {
                 {
                     MemoryStream memoryStream = new MemoryStream();
                     ProtoBuf.Serializer.Serialize(memoryStream, m_ReceiveInstrumentMessages);
-                    string strMemoryStream = Encoding.UTF8.GetString(memoryStream.ToArray());
                     SendMessage = Convert.ToBase64String(memoryStream.ToArray());
                 }
             }
@@ -642,7 +635,6 @@ namespace com.honeywell.guardian.LocationDataService {
             {
                 MemoryStream memoryStream = new MemoryStream();
                 ProtoBuf.Serializer.Serialize(memoryStream, obj);
-                string strMemoryStream = Encoding.UTF8.GetString(memoryStream.ToArray());
                 SendMessage = Convert.ToBase64String(memoryStream.ToArray());
             }
             catch (Exception ex)
@@ -830,7 +822,7 @@ namespace com.honeywell.guardian.LocationDataService {
                                                 {
                                                     iInfo.record_info.radio_data = new RadioData();
                                                 }
-                                                iInfo.record_info.radio_data.serial_number = "WiFi";
+                                                iInfo.record_info.radio_data.serial_number = ParserInclude.STR_RADIO_DATA_WIFI;
 
                                                 // Only Alarm-state events produce an entry. Other
                                                 // live events build iInfo and discard it.
@@ -939,7 +931,7 @@ namespace com.honeywell.guardian.LocationDataService {
                                             iInfo.basic_info.is_active = true;
                                             iInfo.record_info = new InstrumentRecordInfo();
                                             iInfo.record_info.radio_data = new RadioData();
-                                            iInfo.record_info.radio_data.serial_number = "WiFi";
+                                            iInfo.record_info.radio_data.serial_number = ParserInclude.STR_RADIO_DATA_WIFI;
                                             iInfo.record_info.instrument_fault_status = 0;
                                             iInfo.record_info.power_type = 0;
                                             iInfo.record_info.app_alarm = 0;
@@ -1206,7 +1198,7 @@ namespace com.honeywell.guardian.LocationDataService {
                             sInfo.sensor_name = MasterTableConvert.GasIDConvert2GasName(DeviceConfig.SensorConfigList[j].GasInfo.GasID, this.aIDXml);
                             sInfo.unit_id = MasterTableConvert.UnitIDConvert(DeviceConfig.SensorConfigList[j].GasInfo.Unit, this.aIDXml);
                             sInfo.unit_name = MasterTableConvert.UnitIDConvert2UnitName(DeviceConfig.SensorConfigList[j].GasInfo.Unit, this.aIDXml);
-                            sInfo.decimal_point = (int)DeviceConfig.SensorConfigList[j].GasInfo.DecimalPoint;
+                            sInfo.decimal_point = DeviceConfig.SensorConfigList[j].GasInfo.DecimalPoint;
 
                             break;
                         }
@@ -1248,7 +1240,7 @@ namespace com.honeywell.guardian.LocationDataService {
                         sInfo.sensor_name = MasterTableConvert.GasIDConvert2GasName(sConfig.GasInfo.GasID, this.aIDXml);
                         sInfo.unit_id = MasterTableConvert.UnitIDConvert(sConfig.GasInfo.Unit, this.aIDXml);
                         sInfo.unit_name = MasterTableConvert.UnitIDConvert2UnitName(sConfig.GasInfo.Unit, this.aIDXml);
-                        sInfo.decimal_point = (int)sConfig.GasInfo.DecimalPoint;
+                        sInfo.decimal_point = sConfig.GasInfo.DecimalPoint;
                     }
                 }
             }
@@ -1343,24 +1335,24 @@ namespace com.honeywell.guardian.LocationDataService {
                         else if (tempDeviceCache.DeviceRealTimeInfo.HeatStress)
                         {
                             // Heat Stress Warning
-                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert("Heat Stress",this.aStatusXml); 
+                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert(ParserInclude.STR_DEVICE_ALARM_HEAT_STRESS,this.aStatusXml); 
                         }
                         else if (tempDeviceCache.DeviceRealTimeInfo.Fault)
                         {
                             iRecordInfo.instrument_alarm_status = (uint)EnumDeviceAlarmStatus.FAULT; //Fault Status
-                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert("General Device fault", this.aStatusXml); 
+                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert(ParserInclude.STR_DEVICE_ALARM_FAULT, this.aStatusXml); 
                         }
                         else if (tempDeviceCache.DeviceRealTimeInfo.CalibrationMode)
                         {
-                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert("Calibration in Progress", this.aStatusXml); //Device is in Calibration mode
+                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert(ParserInclude.STR_DEVICE_ALARM_IN_CAL_PROGRESS, this.aStatusXml); //Device is in Calibration mode
                         }
                         else if (tempDeviceCache.DeviceRealTimeInfo.BumpTestMode)
                         {
-                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert("Bump test in Progress", this.aStatusXml); //Device is in Bumptest mode
+                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert(ParserInclude.STR_DEVICE_ALARM_IN_BUMP_PROGRESS, this.aStatusXml); //Device is in Bumptest mode
                         }
                         else if(tempDeviceCache.DeviceRealTimeInfo.IsDeviceInMaintenance)
                         {
-                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert("Device under maintenance", this.aStatusXml); //Device is under Maintenance
+                            iRecordInfo.app_alarm = MasterTableConvert.DeviceWifiStatusIDConvert(ParserInclude.STR_DEVICE_ALARM_UNDER_MAINTENANCE, this.aStatusXml); //Device is under Maintenance
                         }
                         else
                         {
@@ -1373,7 +1365,6 @@ namespace com.honeywell.guardian.LocationDataService {
                         iRecordInfo.gmt_timestamp = (System.Int64)Utility.ConvertToTime_T(tempDeviceCache.DataTimeThisPacket.ToUniversalTime());
                         break;
                     case EnumMessage.DeviceChatMessage:
-                        ChatMessage tempCM = (ChatMessage)tempDeviceMessage.Message;
                         break;
                     case EnumMessage.DeviceConfigUpdate:
                         break;
@@ -1435,7 +1426,7 @@ namespace com.honeywell.guardian.LocationDataService {
                         {
                             RssiData rssiData = new RssiData();
                             rssiData.anchor_id = (int)lInfo.RSSIList[i].APMacAddr;
-                            rssiData.s8DBM = (int)lInfo.RSSIList[i].APRSSI;
+                            rssiData.s8DBM = lInfo.RSSIList[i].APRSSI;
                             rssiData.anchorBattery = 0;
                             rssiData.anchorTxPower = 0;
 
@@ -1485,7 +1476,7 @@ namespace com.honeywell.guardian.LocationDataService {
                         {
                             RssiData rssiData = new RssiData();
                             rssiData.anchor_id = (int)tempLocationRSSI.RSSIList[i].APMacAddr;
-                            rssiData.s8DBM = (int)tempLocationRSSI.RSSIList[i].APRSSI;
+                            rssiData.s8DBM = tempLocationRSSI.RSSIList[i].APRSSI;
                             rssiData.anchorBattery = 0;
                             rssiData.anchorTxPower = 0;
                             iRecordInfo.rssi_data.Add(rssiData);
@@ -1542,7 +1533,7 @@ namespace com.honeywell.guardian.LocationDataService {
                                     {
                                         SensorRecordInfo sRecordInfo = new SensorRecordInfo();
                                         sRecordInfo.common_info = sInfo;
-                                        sRecordInfo.reading = ((GasInfoConfig)tempDeviceCache.GasInfoConfigList[i]).GasConc;
+                                        sRecordInfo.reading = tempDeviceCache.GasInfoConfigList[i].GasConc;
                                         sRecordInfo.sensor_detection_mode = (int)EnumDeviceDetectionMode.DMODE_CONC_NORMAL;
                                         // GetSensorAlarmInfo is called twice on the same string.
                                         // The two calls must give the same result for the branch
@@ -1551,7 +1542,7 @@ namespace com.honeywell.guardian.LocationDataService {
                                         {
                                             if (tempGasInfo.IsStandBy == true)
                                             {
-                                                sRecordInfo.sensor_alarm_status = MasterTableConvert.SensorStatusIDConvert("Standby", aStatusXml);
+                                                sRecordInfo.sensor_alarm_status = MasterTableConvert.SensorStatusIDConvert(ParserInclude.STR_SENSOR_ALARM_STANDBY, aStatusXml);
                                             }
                                             else
                                             {
@@ -1611,16 +1602,16 @@ namespace com.honeywell.guardian.LocationDataService {
                                         {
                                             if (tempGasInfo.CalibrationOverDue == true)
                                             {
-                                                sRecordInfo.sensor_alarm_status = MasterTableConvert.SensorStatusIDConvert("CalDue", aStatusXml);
+                                                sRecordInfo.sensor_alarm_status = MasterTableConvert.SensorStatusIDConvert(ParserInclude.STR_SENSOR_ALARM_CAL_DUE, aStatusXml);
                                             }
                                             else if(tempGasInfo.BumpTestOverDue == true)
                                             {
-                                                sRecordInfo.sensor_alarm_status = MasterTableConvert.SensorStatusIDConvert("BumpDue", aStatusXml);
+                                                sRecordInfo.sensor_alarm_status = MasterTableConvert.SensorStatusIDConvert(ParserInclude.STR_SENSOR_ALARM_BUMP_DUE, aStatusXml);
                                             }
                                             else if (tempGasInfo.IsFault == true)
                                             {
                                                 //Send device fault alert.
-                                                sRecordInfo.sensor_alarm_status = MasterTableConvert.SensorStatusIDConvert("Fail", aStatusXml);
+                                                sRecordInfo.sensor_alarm_status = MasterTableConvert.SensorStatusIDConvert(ParserInclude.STR_SENSOR_ALARM_FAIL, aStatusXml);
                                             }
                                         }
 
@@ -1629,7 +1620,7 @@ namespace com.honeywell.guardian.LocationDataService {
                                         // their bits onto it.
                                         SensorLimit limitOverValue = new SensorLimit();
                                         limitOverValue.limit_value = sConfigGlobal.GasInfo.FullScale;
-                                        limitOverValue.name = "Over";
+                                        limitOverValue.name = ParserInclude.STR_LIMITS_OVER;
                                         if (sRecordInfo.limit_info == null)
                                         {
                                             sRecordInfo.limit_info = new SensorLimitInfo();
@@ -1642,26 +1633,26 @@ namespace com.honeywell.guardian.LocationDataService {
                                         {
                                             limitOverValue = new SensorLimit();
                                             limitOverValue.limit_value = sConfigGlobal.GasAlarmSettings.Alarm1Threshold;
-                                            limitOverValue.name = "Low";
+                                            limitOverValue.name = ParserInclude.STR_LIMITS_LOW;
                                             sRecordInfo.limit_info.limit_value.Add(limitOverValue);
                                             sRecordInfo.limit_info.limit_mask = sRecordInfo.limit_info.limit_mask | (int)EnumSoftAlarmMask.UDM_SOFT_ALARM_MASK_LOW; //0X02-Low alarm
 
                                             limitOverValue = new SensorLimit();
                                             limitOverValue.limit_value = sConfigGlobal.GasAlarmSettings.Alarm2Threshold;
-                                            limitOverValue.name = "High";
+                                            limitOverValue.name = ParserInclude.STR_LIMITS_HIGH;
                                             sRecordInfo.limit_info.limit_value.Add(limitOverValue);
                                             sRecordInfo.limit_info.limit_mask = sRecordInfo.limit_info.limit_mask | (int)EnumSoftAlarmMask.UDM_SOFT_ALARM_MASK_HIGH; //0x04-High alarm
 
 
                                             limitOverValue = new SensorLimit();
                                             limitOverValue.limit_value = sConfigGlobal.GasAlarmSettings.STELThreshold;
-                                            limitOverValue.name = "STEL";
+                                            limitOverValue.name = ParserInclude.STR_LIMITS_STEL;
                                             sRecordInfo.limit_info.limit_value.Add(limitOverValue);
                                             sRecordInfo.limit_info.limit_mask = sRecordInfo.limit_info.limit_mask | (int)EnumSoftAlarmMask.UDM_SOFT_ALARM_MASK_STEL; //0x20-STEL alarm
 
                                             limitOverValue = new SensorLimit();
                                             limitOverValue.limit_value = sConfigGlobal.GasAlarmSettings.LTELThreshold;
-                                            limitOverValue.name = "TWA";
+                                            limitOverValue.name = ParserInclude.STR_LIMITS_TWA;
                                             sRecordInfo.limit_info.limit_value.Add(limitOverValue);
                                             sRecordInfo.limit_info.limit_mask = sRecordInfo.limit_info.limit_mask | (int)EnumSoftAlarmMask.UDM_SOFT_ALARM_MASK_LTEL; //0x40-TWA alarm
                                         }
@@ -1746,7 +1737,7 @@ namespace com.honeywell.guardian.LocationDataService {
                         {
                             // High returns immediately, so entries after it in the list are never
                             // parsed.
-                            return MasterTableConvert.SensorStatusIDConvert("High", aStatusXml);
+                            return MasterTableConvert.SensorStatusIDConvert(ParserInclude.STR_SENSOR_ALARM_HIGH, aStatusXml);
                         }
 
                         if (Convert.ToInt32(alarmArray[i]) == 3)//TWA
@@ -1778,15 +1769,15 @@ namespace com.honeywell.guardian.LocationDataService {
                 // table before returning. Only the 999 sentinel is returned unmapped.
                 if (alarmStatus == 1)
                 {
-                    return MasterTableConvert.SensorStatusIDConvert("Low", aStatusXml);
+                    return MasterTableConvert.SensorStatusIDConvert(ParserInclude.STR_SENSOR_ALARM_LOW, aStatusXml);
                 }
                 if (alarmStatus == 3)
                 {
-                    return MasterTableConvert.SensorStatusIDConvert("TWA", aStatusXml);
+                    return MasterTableConvert.SensorStatusIDConvert(ParserInclude.STR_SENSOR_ALARM_TWA, aStatusXml);
                 }
                 if (alarmStatus == 4)
                 {
-                    return MasterTableConvert.SensorStatusIDConvert("STEL", aStatusXml);
+                    return MasterTableConvert.SensorStatusIDConvert(ParserInclude.STR_SENSOR_ALARM_STEL, aStatusXml);
                 }
             }
             catch (Exception ex)
