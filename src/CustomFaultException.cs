@@ -113,7 +113,7 @@ namespace com.honeywell.guardian.LocationDataService
         /// Starts at -999 rather than 0, so a record where Fgeneric was never set can be told apart
         /// from a real zero reading.
         /// </summary>
-        private float m_fltFgeneric = -999f;
+        private float m_fltFgeneric = ParserInclude.FLT_DEFAULT_GAS_CONC;
         private UInt16 m_intEventID;
         private UInt32 m_uintEventData;
         private UInt64 m_uintDeviceID;

@@ -166,7 +166,7 @@ namespace com.honeywell.guardian.LocationDataService
                     {
                         DeviceMessage objOutDeviceMsg;
                         Int64 longCurrentTimeTicks = DateTime.UtcNow.Ticks;
-                        ulong ulngLastTimeStamp = (ulong)objDeviceCache.LastTimeStamp;
+                        ulong ulngLastTimeStamp = objDeviceCache.LastTimeStamp;
                         if ((ulong)(longCurrentTimeTicks - (Int64)ulngLastTimeStamp) > ParserInclude.LNG_DEFAULT_DEVICE_DISCONNECT_INTERVAL)
                         {
                             if (DeviceUnGraceFulExit != null)
@@ -395,13 +395,13 @@ namespace com.honeywell.guardian.LocationDataService
                             objLTHeaderOut.ushMsgType = (ushort)IPAddress.NetworkToHostOrder((short)objLTHeaderOut.ushMsgType);
                             UInt16 ushtempMsgLength = objLTHeaderOut.ushMsgLength;
                             objLTHeaderOut.ushMsgLength = (UInt16)IPAddress.NetworkToHostOrder((short)objLTHeaderOut.ushMsgLength);
-                            string temp = new System.Net.IPAddress(objLTHeaderOut.uintIXIPAddress).ToString();
-                            objLTHeaderOut.uintIXIPAddress = Utility.GetIntValOfLocalIPAddr(temp);
+                            string strDevIPAddress = new System.Net.IPAddress(objLTHeaderOut.uintIXIPAddress).ToString();
+                            objLTHeaderOut.uintIXIPAddress = Utility.GetIntValOfLocalIPAddr(strDevIPAddress);
                             Array.Clear(s_bytarrTxBuffer, 0, s_bytarrTxBuffer.Length);
                             byte[] bytarrLTAck = Utility.ToByteArray(objLTHeaderOut);
                             bytarrLTAck.CopyTo(s_bytarrTxBuffer, 0);
-                            objUdpSendToIX.Send(s_bytarrTxBuffer, ushtempMsgLength, temp, s_objSocUdpDIMServer.ReceivePort);
-                            Utility.LogDataPackets(s_bytarrTxBuffer, "Comm Ack: " + temp);
+                            objUdpSendToIX.Send(s_bytarrTxBuffer, ushtempMsgLength, strDevIPAddress, s_objSocUdpDIMServer.ReceivePort);
+                            Utility.LogDataPackets(s_bytarrTxBuffer, "Comm Ack: " + strDevIPAddress);
                             Array.Clear(s_bytarrTxBuffer, 0, s_bytarrTxBuffer.Length);
 
                             UInt64 uintTempDevID = 0;
@@ -473,7 +473,7 @@ namespace com.honeywell.guardian.LocationDataService
                                 objLTHeaderOut.ushMsgLength = (UInt16)IPAddress.NetworkToHostOrder((short)objLTHeaderOut.ushMsgLength);
                                 bytarrLTAck = Utility.ToByteArray(objLTHeaderOut);
                                 bytarrLTAck.CopyTo(s_bytarrTxBuffer, 0);
-                                objUdpSendToIX.Send(s_bytarrTxBuffer, ushSendMsgLegth, temp, s_objSocUdpDIMServer.ReceivePort);
+                                objUdpSendToIX.Send(s_bytarrTxBuffer, ushSendMsgLegth, strDevIPAddress, s_objSocUdpDIMServer.ReceivePort);
                                 if (blnANYTXTMSGTRANS)
                                 {
                                     string sMsg = string.Format("Send message \"{0}\" to device {1}.", MulStr, uintTempDevID.ToString("X"));
