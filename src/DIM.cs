@@ -211,7 +211,6 @@ namespace com.honeywell.guardian.LocationDataService
                     pIntBuffer = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(LTHeader)));
                     Marshal.Copy(s_bytarrRxBuffer, 0, pIntBuffer, Marshal.SizeOf(typeof(LTHeader)));
                     objLTHeader = (LTHeader)Marshal.PtrToStructure(pIntBuffer, typeof(LTHeader));
-                    UInt32 uintDeviceID = (UInt32)IPAddress.NetworkToHostOrder((Int32)objLTHeader.uintDeviceID);
                     if (Utility.IsBitSet(s_bytarrRxBuffer[1], ParserInclude.BYT_LT_ACK_REQUIRED_BIT_POS))
                     {
                         LTHeader objLTAckHeader = new LTHeader();
